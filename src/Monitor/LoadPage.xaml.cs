@@ -1,0 +1,17 @@
+using PrideTro.Controls;
+using PrideTro.Data.Models;
+using PrideTro.Services;
+using PrideTro.ViewModel;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+
+namespace PrideTro.Monitor;
+
+public partial class LoadPage : ContentView
+{
+    /// <summary>
+    /// Rows come from the binding context's LoadMeters; this view sets no BindingContext itself.
+    /// </summary>
+    public LoadPage() => InitializeComponent();
+}

@@ -1,0 +1,14 @@
+using PrideTro.Models;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+using Microsoft.Maui.Media;
+using System.Net.Http;
+using PrideTro.Data;
+
+namespace PrideTro.ToolOffset
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ToolOffsetPage : ContentPage
+    {
+    }
+}
