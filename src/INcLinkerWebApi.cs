@@ -1,4 +1,5 @@
 using PrideTro.ProgramImage.Models;
+using PrideTro.Models;
 using System.Collections.Generic;
 using System.Net.Http;
 using static PrideTro.ProgramImage.Models.ProgramModel;

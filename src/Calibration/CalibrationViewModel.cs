@@ -1,6 +1,5 @@
 using PrideTro.Helpers;
 using PrideTro.Utils;
-using MachineScreenAndAxis;
 using Microsoft.Maui.Graphics;
 using System.Collections.Concurrent;
 using System.Windows.Input;

@@ -1,4 +1,3 @@
-using PrideTro.Resources.i18n;
 
 namespace PrideTro.Calibration
 {

@@ -1,4 +1,3 @@
-using PrideTro.Calibration.Enums;
 using Microsoft.Maui.Controls;
 
 namespace PrideTro.Calibration;

@@ -5,6 +5,8 @@ using PrideTro.Utils;
 
 namespace PrideTro.Calibration;
 
+using DynamicToast = global::DynamicToast;
+
 public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 {
     private ImageSource imageSourceX_Center;
@@ -820,8 +822,8 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
             case MeasureStyle.X_Center:
                 ResultAngle = "0";
                 // Midpoint of P1 and P2: with X values of 10 and 30, (30 − 10) / 2 + 10 = 20.
-                ResultX = Math.Round(((this.MeasurePoints[1, 0] - this.MeasurePoints[0, 0]) / 2 + this.MeasurePoints[0, 0] - WorkpieceAxes[0].AxisValue).valueSubtraction(ToolDiameter), 3);
-                ResultY = Math.Round(((this.MeasurePoints[1, 1] - this.MeasurePoints[0, 1]) / 2 + this.MeasurePoints[0, 1] - WorkpieceAxes[1].AxisValue).valueSubtraction(ToolDiameter), 3);
+                ResultX = Math.Round(((this.MeasurePoints[1, 0] - this.MeasurePoints[0, 0]) / 2 + this.MeasurePoints[0, 0]).valueSubtraction(WorkpieceAxes[0].AxisValue).valueSubtraction(ToolDiameter), 3);
+                ResultY = Math.Round(((this.MeasurePoints[1, 1] - this.MeasurePoints[0, 1]) / 2 + this.MeasurePoints[0, 1]).valueSubtraction(WorkpieceAxes[1].AxisValue).valueSubtraction(ToolDiameter), 3);
                 break;
             case MeasureStyle.Y_Center:
                 ResultAngle = "0";
@@ -973,22 +975,23 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
         if (VarNoSelectedIndex != -1)
         {
             yesNoMessageBox.AngleShow = true;
-            yesNoMessageBox.ResultAngle = ResultAngle;
+            yesNoMessageBox.AngleValue = ResultAngle;
         }
         if (CoordinatePositionSelectedIndex != -1)
         {
             yesNoMessageBox.XAxisShow = true;
             yesNoMessageBox.YAxisShow = true;
 
-            yesNoMessageBox.ResultX = ResultX.ToString("#0.000");
-            yesNoMessageBox.ResultY = ResultY.ToString("#0.000");
+            yesNoMessageBox.XAxisValue = ResultX.ToString("#0.000");
+            yesNoMessageBox.YAxisValue = ResultY.ToString("#0.000");
         }
 
         
         // Which values are written follows the flags set above: both the angle and the offset, the
         // angle only, or the offset only. The values are read back from the controller afterwards
         // so the screen shows what was actually stored.
-        yesNoMessageBox.CancelClick += (sender, e) =>
+        yesNoMessageBox.CloseMessage += MessageBox_CloseMessage;
+        yesNoMessageBox.ConfirmClicked += (sender, e) =>
         {
             _ = Task.Run(() =>
             {
@@ -1056,6 +1059,25 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
     #endregion
 
+    /// <summary>
+    /// The centre of the circle through three points: its X for axis 0, its Y for axis 1. Points
+    /// on one line have no centre and give NaN.
+    /// </summary>
+    private static double GetCenter(double x1, double y1, double x2, double y2, double x3, double y3, int measureStyle, int axis)
+    {
+        var d = 2 * (x1 * (y2 - y3) + x2 * (y3 - y1) + x3 * (y1 - y2));
+        var s1 = x1 * x1 + y1 * y1;
+        var s2 = x2 * x2 + y2 * y2;
+        var s3 = x3 * x3 + y3 * y3;
+        if (d == 0)
+        {
+            return double.NaN;
+        }
+        return axis == 0
+            ? (s1 * (y2 - y3) + s2 * (y3 - y1) + s3 * (y1 - y2)) / d
+            : (s1 * (x3 - x2) + s2 * (x1 - x3) + s3 * (x2 - x1)) / d;
+    }
+
     #region 輸入完畢資料
 
     // 設定並新增完成後進到下一項測量點座標
@@ -1079,7 +1101,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
             for (int i = 0; i < 3; i++)
             {
-                this.MeasurePoints[checkSettingPointNum, i] = models[i].AxisValue - workpieceAxesTemp[i].AxisValue;
+                this.MeasurePoints[checkSettingPointNum, i] = models[i].AxisValue.valueSubtraction(workpieceAxesTemp[i].AxisValue);
             }
 
             // Measuring is finished once the row index equals MeasurePointAmount. After that,

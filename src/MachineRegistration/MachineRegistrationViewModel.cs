@@ -5,16 +5,6 @@ using PrideTro.Models;
 namespace PrideTro.MachineRegistration;
 
 /// <summary>
-/// The registration mode arrives as text in the query; only New changes any state.
-/// </summary>
-public enum RegisterMode
-{ 
-    New,
-    Match,
-    ReMatch
-}
-
-/// <summary>
 /// Each query key is copied into the property of the same name when the page is navigated to.
 /// </summary>
 [QueryProperty("IP", "IP")]
@@ -51,13 +41,11 @@ internal class MachineRegistrationViewModel : ViewModelBase
             {
                 switch (m)
                 {
-                    case RegisterMode.New:
+                    case RegisterMode.Add:
                         IP = string.Empty;
                         MachineName = string.Empty;
                         break;
-                    case RegisterMode.Match:
-                        break;
-                    case RegisterMode.ReMatch:
+                    case RegisterMode.Modify:
                         break;
                     default:
                         break;

@@ -1,15 +1,14 @@
 namespace PrideTro.Models;
 
 /// <summary>
-/// Web service reply envelope. State is 0 on failure, 1 on success and 9 on a duplicate.
+/// Web service reply envelope. State is 0 on success; any other value is a failure.
 /// </summary>
 public class WebApiResultBaseModel<T>
 {
     /// <summary>
     /// 処理結果
-    /// 0:失敗
-    /// 1:成功
-    /// 9:重複
+    /// 0:成功
+    /// 0以外:失敗
     /// </summary>
     public int State { get; set; }
 

@@ -1,4 +1,3 @@
-using PrideTro.Monitor.ViewModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 

@@ -1,7 +1,4 @@
 using PrideTro.Controls;
-using PrideTro.Data.Models;
-using PrideTro.Services;
-using PrideTro.ViewModel;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

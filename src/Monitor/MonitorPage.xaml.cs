@@ -2,7 +2,6 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Microcharts;
-using SkiaSharp;
 
 namespace PrideTro.Monitor;
 

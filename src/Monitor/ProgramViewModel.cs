@@ -1,4 +1,3 @@
-using PrideTro.Message;
 using PrideTro.Utils;
 using PrideTro.Views;
 using Microsoft.Maui.Layouts;

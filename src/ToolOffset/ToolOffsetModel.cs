@@ -1,4 +1,3 @@
-using PrideTro.Machine.Utilities;
 using System;
 using System.Linq;
 

@@ -10,5 +10,13 @@ namespace PrideTro.ToolOffset
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ToolOffsetPage : ContentPage
     {
+        public ToolOffsetPage()
+        {
+            InitializeComponent();
+        }
+
+        private void Button_Clicked(object sender, EventArgs e)
+        {
+        }
     }
 }

@@ -1,5 +1,3 @@
-using PrideTro.Resources.Fonts;
-using PrideTro.Resources.Langs;
 using Microcharts;
 
 namespace PrideTro.Utilization;

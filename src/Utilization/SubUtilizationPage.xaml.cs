@@ -4,7 +4,6 @@ using Microcharts;
 using PrideTro.Utils;
 using PrideTro.Resources.Localization;
 
-using SkiaSharp;
 using Microsoft.Maui.Animations;
 
 namespace PrideTro.Utilization;

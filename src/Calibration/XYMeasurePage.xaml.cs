@@ -1,0 +1,13 @@
+namespace PrideTro.Calibration;
+
+public partial class XYMeasurePage : ContentView
+{
+    public XYMeasurePage()
+    {
+        InitializeComponent();
+    }
+
+    public void setBindingImage()
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using PrideTro.Models;
+using SQLite;
+
+namespace PrideTro.Data
+{
+    /// <summary>
+    /// The registered machines, kept in a SQLite file; a machine is keyed by its MAC address.
+    /// </summary>
+    public class MachineDatabase
+    {
+        private readonly SQLiteAsyncConnection database;
+
+        public MachineDatabase(string path)
+        {
+            database = new SQLiteAsyncConnection(path);
+            database.CreateTableAsync<MachineModel>().Wait();
+        }
+
+        public Task<List<MachineModel>> GetNotesAsync() => database.Table<MachineModel>().ToListAsync();
+
+        /// <summary>
+        /// A machine with the same MAC address is replaced.
+        /// </summary>
+        public Task<int> SaveNoteAsync(MachineModel machine) => database.InsertOrReplaceAsync(machine);
+
+        public Task<int> DeleteNoteAsync(MachineModel machine) => database.DeleteAsync(machine);
+    }
+}

@@ -1,0 +1,83 @@
+namespace DynamicToast
+{
+    public enum DynamicToastTypes
+    {
+        Success,
+        Error,
+        Warning
+    }
+
+    /// <summary>
+    /// Handed from a view model to its page's DynamicToast: the control fills ShowToastAction, and
+    /// the view model calls it to show a message.
+    /// </summary>
+    public class ToastAction
+    {
+        public Action<DynamicToastTypes, string> ShowToastAction { get; set; } = (type, message) => { };
+    }
+}
+
+namespace PrideTro
+{
+    using global::DynamicToast;
+
+    /// <summary>
+    /// A short message at the bottom of a page, coloured by its type, hidden again after a while.
+    /// </summary>
+    public class DynamicToast : ContentView
+    {
+        public static readonly BindableProperty ShowToastActionProperty = BindableProperty.Create(
+            nameof(ShowToastAction), typeof(ToastAction), typeof(DynamicToast), propertyChanged: OnShowToastActionChanged);
+
+        private readonly Label message;
+        private int shown;
+
+        public DynamicToast()
+        {
+            message = new Label { TextColor = Colors.White, Padding = new Thickness(20, 10), HorizontalTextAlignment = TextAlignment.Center };
+            Content = new Border { Content = message, StrokeShape = new Microsoft.Maui.Controls.Shapes.RoundRectangle { CornerRadius = 10 } };
+            VerticalOptions = LayoutOptions.End;
+            HorizontalOptions = LayoutOptions.Center;
+            Margin = new Thickness(20, 40);
+            InputTransparent = true;
+            IsVisible = false;
+        }
+
+        public ToastAction ShowToastAction
+        {
+            get => (ToastAction)GetValue(ShowToastActionProperty);
+            set => SetValue(ShowToastActionProperty, value);
+        }
+
+        public string Message => message.Text;
+
+        private static void OnShowToastActionChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (newValue is ToastAction action)
+            {
+                action.ShowToastAction = ((DynamicToast)bindable).Show;
+            }
+        }
+
+        private void Show(DynamicToastTypes type, string text)
+        {
+            var id = Interlocked.Increment(ref shown);
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                message.Text = text;
+                ((Border)Content).BackgroundColor = type switch
+                {
+                    DynamicToastTypes.Success => Colors.Green,
+                    DynamicToastTypes.Error => Colors.Red,
+                    _ => Colors.Orange,
+                };
+                IsVisible = true;
+                await Task.Delay(2500);
+                if (id == shown)
+                {
+                    IsVisible = false;
+                }
+            });
+        }
+    }
+}

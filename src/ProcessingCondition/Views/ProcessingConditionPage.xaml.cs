@@ -1,0 +1,9 @@
+namespace PrideTro.ProcessingCondition.Views;
+
+public partial class ProcessingConditionPage : ContentPage
+{
+    public ProcessingConditionPage()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,5 @@
+namespace PrideTro.ProgramImage.ViewModels;
+
+internal class ProgramImageViewModel : ViewModelBase
+{
+}

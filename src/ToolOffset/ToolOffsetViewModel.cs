@@ -1,0 +1,6 @@
+namespace PrideTro.ToolOffset
+{
+    class ToolOffsetViewModel : ViewModelBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace PrideTro.Utilization
+{
+    class DailyStatusViewModel : ViewModelBase, IDataCatcher
+    {
+        public void Start()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+    }
+}

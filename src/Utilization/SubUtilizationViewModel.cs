@@ -1,0 +1,13 @@
+namespace PrideTro.Utilization
+{
+    class SubUtilizationViewModel : ViewModelBase, IDataCatcher
+    {
+        public void Start()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+    }
+}
