@@ -203,6 +203,7 @@ Get("SendShortCutKey", r => Key($"shortcut {S(r, "keyData")}"));
 Get("sim/move", r => machine.Mach[Array.IndexOf(machine.Axes, S(r, "axis"))] = D(r, "value"));
 Get("sim/handle", r => bool.Parse(S(r, "on")) ? machine.XBits.Add(Machine.HandleButton) : !machine.XBits.Remove(Machine.HandleButton));
 Get("sim/light", r => machine.Light = I(r, "value"));
+Get("sim/unit", r => machine.Unit = I(r, "value"));
 Get("sim/panel", r => machine.Panel[S(r, "route")] = bool.Parse(S(r, "on")));
 Get("sim/keys", r => machine.Keys.ToList());
 Get("sim/beeps", r => machine.Beeps);

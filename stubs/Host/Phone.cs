@@ -52,13 +52,16 @@ public sealed class Phone
             var context = new MauiContext(new PhoneServices(mauiApp.Services, phone));
             var app = mauiApp.Services.GetRequiredService<IApplication>();
             phone.Window = (Window)app.CreateWindow(new ActivationState(context));
-            try
+            foreach (var element in new IElement[] { app, phone.Window })
             {
-                phone.Window.ToHandler(context);
-            }
-            catch (NotImplementedException)
-            {
-                // No platform window here; the handler keeps the context all the same.
+                try
+                {
+                    element.ToHandler(context);
+                }
+                catch (NotImplementedException)
+                {
+                    // No platform view here; the handler keeps the context all the same.
+                }
             }
             var alertManager = typeof(Window).GetProperty("AlertManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phone.Window);
             alertManager.GetType().GetMethod("Subscribe").Invoke(alertManager, null);

@@ -1,0 +1,70 @@
+using System.Net;
+using System.Net.Sockets;
+using Host;
+using PrideTro;
+using PrideTro.Models;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests;
+
+/// <summary>
+/// The app as the phone stand-in runs it, against one controller stand-in on a loopback port,
+/// with its database in a folder of its own.
+/// </summary>
+public static class TestApp
+{
+    /// <summary>127.0.0.1 and the MAC 00:1A:2B:3C:4D:5E, as a machine's match code.</summary>
+    public const string MatchCode = "fwAAAQAaKzxNXg";
+
+    public static readonly string Controller;
+
+    static TestApp()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), $"pridetro-tests-{Environment.ProcessId}");
+        Directory.CreateDirectory(folder);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+        var port = FreePort();
+        Controller = $"http://127.0.0.1:{port}/";
+        NcLinkerWebApiFactory.Port = port.ToString();
+        var entry = System.Reflection.Assembly.Load("Controller").EntryPoint;
+        new Thread(() => entry.Invoke(null, new object[] { new[] { "--urls", Controller, "--Logging:LogLevel:Default=Warning" } })) { IsBackground = true }.Start();
+        using var http = new HttpClient();
+        for (int i = 0; i < 100; i++)
+        {
+            try { http.GetStringAsync(Controller + "CheckConnection").Wait(); break; }
+            catch { Thread.Sleep(100); }
+        }
+    }
+
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    /// <summary>
+    /// Starts the app with exactly these machines stored; the first one, if any, is the current one.
+    /// </summary>
+    public static Phone Start(params MachineModel[] machines)
+    {
+        foreach (var stored in App.Database.GetNotesAsync().Result) App.Database.DeleteNoteAsync(stored).Wait();
+        foreach (var machine in machines) App.Database.SaveNoteAsync(machine).Wait();
+        App.TestMode = false;
+        var phone = Phone.Start();
+        if (machines.Length > 0) phone.Invoke(() => ((App)Application.Current).CurrentMachine = machines[0]);
+        return phone;
+    }
+
+    public static MachineModel Machine(string name = "Mill1") => new() { Name = name, IP = "127.0.0.1", MacAddress = "0:1A:2B:3C:4D:5E" };
+
+    /// <summary>Asks the controller stand-in directly (its /sim routes, or a getter).</summary>
+    public static string Ask(string route)
+    {
+        using var http = new HttpClient();
+        return http.GetStringAsync(Controller + route).Result;
+    }
+}
