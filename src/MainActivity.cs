@@ -24,5 +24,8 @@ public class MainActivity : MauiAppCompatActivity
         // The window flags are set before the base call so they are in place when MAUI builds its
         // content.
         base.OnCreate(savedInstanceState);
+
+        // Home asks to close the app after the operator confirms "Close APP ?".
+        MessagingCenter.Subscribe<HomePage>(this, "FinishAffinity", sender => FinishAffinity());
     }
 }

@@ -84,9 +84,15 @@ public sealed class Phone
     {
         if (Shell.CurrentItem?.CurrentItem?.CurrentItem is IShellContentController content)
         {
-            content.GetOrCreateContent();
+            PlatformShows(content.GetOrCreateContent());
         }
     }
+
+    /// <summary>
+    /// Marks a page as having its platform view, so that what waits for one (alerts) goes ahead.
+    /// </summary>
+    private static void PlatformShows(Page page) =>
+        typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(page, true);
 
     private static void Prepare()
     {
