@@ -111,7 +111,14 @@ namespace PrideTro
         async void EditMachineClickExecute(MachineModel model)
         {
             // The flyout is closed only after navigation has finished.
-            await Shell.Current.GoToAsync((string)$"//MachineRegistrationPage?IP={model.IP}&MachineName={model.Name}&Register={RegisterMode.Modify}");
+            // Escaped parameters, because Shell decodes each value it hands on: "+" in a name
+            // would become a space.
+            await Shell.Current.GoToAsync("//MachineRegistrationPage", new Dictionary<string, object>
+            {
+                ["IP"] = model.IP,
+                ["MachineName"] = Uri.EscapeDataString(model.Name),
+                ["Register"] = RegisterMode.Modify.ToString(),
+            });
             Shell.Current.FlyoutIsPresented = false;
         }
 

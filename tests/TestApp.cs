@@ -27,10 +27,15 @@ public static class TestApp
         var port = FreePort();
         Controller = $"http://127.0.0.1:{port}/";
         NcLinkerWebApiFactory.Port = port.ToString();
-        var entry = System.Reflection.Assembly.Load("Controller").EntryPoint;
-        new Thread(() => entry.Invoke(null, new object[] { new[] { "--urls", Controller, "--Logging:LogLevel:Default=Warning" } })) { IsBackground = true }.Start();
+        var controller = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet")
+        {
+            ArgumentList = { Path.Combine(AppContext.BaseDirectory, "Controller.dll"), "--urls", Controller, "--Logging:LogLevel:Default=Warning" },
+            WorkingDirectory = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "stubs", "Controller"),
+            RedirectStandardOutput = true,
+        });
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => controller.Kill();
         using var http = new HttpClient();
-        for (int i = 0; i < 100; i++)
+        for (int i = 0; i < 300; i++)
         {
             try { http.GetStringAsync(Controller + "CheckConnection").Wait(); break; }
             catch { Thread.Sleep(100); }

@@ -233,8 +233,13 @@ internal class MachineRegistrationViewModel : ViewModelBase
         if (await BarcodeScanning.Methods.AskForRequiredPermissionAsync())
         {
             // Passes the current entries along so the scan page can hand them back with the
-            // scanned code.
-            await Shell.Current.GoToAsync($"/scan?MatchCode={MatchCode}&MachineName={MachineName}");
+            // scanned code; as escaped parameters, because Shell decodes each value it hands on ("+"
+            // would become a space).
+            await Shell.Current.GoToAsync("/scan", new Dictionary<string, object>
+            {
+                ["MatchCode"] = Uri.EscapeDataString(MatchCode ?? string.Empty),
+                ["MachineName"] = Uri.EscapeDataString(MachineName ?? string.Empty),
+            });
         }
     }
 }

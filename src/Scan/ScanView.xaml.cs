@@ -30,11 +30,12 @@ public partial class ScanView : ContentPage
         }
         returned = true;
         camera.CameraEnabled = false;
-        // Passed as parameters, not in the query text, so a Base64 code arrives unchanged.
+        // As escaped parameters, because Shell decodes each value it hands on: a Base64 code's "+"
+        // would become a space.
         await Shell.Current.GoToAsync("..", new Dictionary<string, object>
         {
-            ["MatchCode"] = results[0].RawValue,
-            ["MachineName"] = MachineName ?? string.Empty,
+            ["MatchCode"] = Uri.EscapeDataString(results[0].RawValue),
+            ["MachineName"] = Uri.EscapeDataString(MachineName ?? string.Empty),
         });
     }
 }

@@ -19,6 +19,7 @@ public sealed class Phone
     private static bool prepared;
 
     private readonly List<Element> shown = new();
+    private readonly HashSet<Element> walked = new();
     private readonly Dictionary<object, View> realized = new(ReferenceEqualityComparer.Instance);
     private readonly List<AlertArguments> alerts = new();
 
@@ -132,6 +133,7 @@ public sealed class Phone
     public string Screen() => Invoke(() =>
     {
         shown.Clear();
+        walked.Clear();
         var text = new StringBuilder();
         var page = Shell.CurrentPage;
         text.AppendLine($"== {page?.Title} ({page?.GetType().Name}) ==");
@@ -155,7 +157,7 @@ public sealed class Phone
 
     private void Walk(Element element, StringBuilder text)
     {
-        if (element == null || element is VisualElement { IsVisible: false }) return;
+        if (element == null || element is VisualElement { IsVisible: false } || !walked.Add(element)) return;
         var line = Describe(element);
         if (line != null)
         {
@@ -239,7 +241,8 @@ public sealed class Phone
         {
             case Button button:
                 ((IButtonController)button).SendClicked();
-                return;
+                if (button.Command != null) return;
+                break;
             case CheckBox check:
                 check.IsChecked = !check.IsChecked;
                 return;
@@ -275,6 +278,7 @@ public sealed class Phone
         var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0) return string.Empty;
         var rest = parts.Length > 1 ? parts[1] : string.Empty;
+        if (shown.Count == 0) Screen();
         try
         {
             switch (parts[0].ToLowerInvariant())
