@@ -19,6 +19,8 @@ public static class TestApp
 
     public static readonly string Controller;
 
+    private static Phone last;
+
     static TestApp()
     {
         var folder = Path.Combine(Path.GetTempPath(), $"pridetro-tests-{Environment.ProcessId}");
@@ -56,10 +58,12 @@ public static class TestApp
     /// </summary>
     public static Phone Start(params MachineModel[] machines)
     {
+        // The last test's pages stop polling, as when the operator leaves them.
+        last?.Invoke(() => last.Shell.GoToAsync("//LoadingPage"));
         foreach (var stored in App.Database.GetNotesAsync().Result) App.Database.DeleteNoteAsync(stored).Wait();
         foreach (var machine in machines) App.Database.SaveNoteAsync(machine).Wait();
         App.TestMode = false;
-        var phone = Phone.Start();
+        var phone = last = Phone.Start();
         if (machines.Length > 0) phone.Invoke(() => ((App)Application.Current).CurrentMachine = machines[0]);
         return phone;
     }

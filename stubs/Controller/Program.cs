@@ -41,10 +41,10 @@ IResult Answer(object values, bool ok = true) =>
     Results.Text(JsonConvert.SerializeObject(new { State = ok ? 0 : 1, Values = values }), "application/json");
 
 void Get(string route, Func<HttpRequest, object> answer) =>
-    app.MapGet("/" + route, (HttpRequest request) => { lock (machine) return Answer(answer(request)); });
+    app.MapGet("/" + route, (HttpRequest request) => { lock (machine) { machine.Count(route); return Answer(answer(request)); } });
 
 void Refusable(string route, Func<HttpRequest, (bool, object)> answer) =>
-    app.MapGet("/" + route, (HttpRequest request) => { lock (machine) { var (ok, values) = answer(request); return Answer(values, ok); } });
+    app.MapGet("/" + route, (HttpRequest request) => { lock (machine) { machine.Count(route); var (ok, values) = answer(request); return Answer(values, ok); } });
 
 string S(HttpRequest r, string name) => r.Query[name].ToString();
 int I(HttpRequest r, string name) => int.Parse(S(r, name), CultureInfo.InvariantCulture);
@@ -205,6 +205,8 @@ Get("sim/handle", r => bool.Parse(S(r, "on")) ? machine.XBits.Add(Machine.Handle
 Get("sim/light", r => machine.Light = I(r, "value"));
 Get("sim/unit", r => machine.Unit = I(r, "value"));
 Get("sim/panel", r => machine.Panel[S(r, "route")] = bool.Parse(S(r, "on")));
+Get("sim/axes", r => machine.SetAxes(I(r, "count")));
+Get("sim/requests", r => machine.Requests.GetValueOrDefault(S(r, "route")));
 Get("sim/keys", r => machine.Keys.ToList());
 Get("sim/beeps", r => machine.Beeps);
 Get("sim/camera", r => new { machine.CameraX, machine.CameraY, machine.CameraZoom, machine.CameraMoves });
@@ -219,8 +221,9 @@ class Machine
     private readonly DateTime started = DateTime.Now;
     private DateTime cycleStart = DateTime.Now;
 
-    public readonly string[] Axes = { "X", "Y", "Z", "A", "B" };
-    public readonly double[] Mach = { 120.5, -45.25, -210.0, 0, 90 };
+    public string[] Axes = { "X", "Y", "Z", "A", "B" };
+    public double[] Mach = { 120.5, -45.25, -210.0, 0, 90 };
+    public readonly Dictionary<string, int> Requests = new();
     private readonly Dictionary<int, double[]> offsets = new();
     public readonly HashSet<(string, string)> Phones = new();
     public readonly HashSet<int> XBits = new();
@@ -257,6 +260,21 @@ class Machine
     public int Line;
     public int CameraX, CameraY, CameraZoom = 1;
     public readonly List<string> CameraMoves = new();
+
+    /// <summary>Counts the requests of each route, so a run can see polling stop.</summary>
+    public void Count(string route)
+    {
+        Requests[route] = Requests.GetValueOrDefault(route) + 1;
+    }
+
+    /// <summary>Makes a machine with this many axes, from X, Y, Z, A, B, C, U, V, W.</summary>
+    public int SetAxes(int count)
+    {
+        Axes = "XYZABCUVW".Take(count).Select(c => c.ToString()).ToArray();
+        Array.Resize(ref Mach, count);
+        offsets.Clear();
+        return count;
+    }
 
     public double[] Offset(int gn) => offsets.TryGetValue(gn, out var offset) ? offset : offsets[gn] = new double[Axes.Length];
 
