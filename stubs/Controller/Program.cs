@@ -17,7 +17,7 @@
 //   as H*10000 + M*100 + S.
 // - GetWorkSetting: int[shifts, 2], start and end of each shift in minutes from midnight.
 // - GetSpecDayUtilization(specDate "yyyy-MM-dd"): rows [start "HH:mm", end "HH:mm", state], state
-//   one of Run, Idle, Alarm, Closed, covering the whole day in order.
+//   one of Run, Idle, Alarm, Closed, in order; a day without records has no rows.
 // - GetHourOfSpecMonthUtilization(specDate): one row per day of that month up to specDate:
 //   ["yyyy-MM-dd", run minutes in hour 0, ..., run minutes in hour 23].
 // - GetUtilizationRateObject: the target utilization in percent.
@@ -89,9 +89,9 @@ Get("GetCuttingTime", r => Machine.Packed(TimeSpan.FromHours(640.25)));
 // utilization
 Get("GetShiftNumber", r => machine.Shifts.GetLength(0));
 Get("GetWorkSetting", r => machine.Shifts);
-Get("GetUtilizationRateObject", r => 80.0);
-Get("GetSpecDayUtilization", r => Machine.Day(DateTime.Parse(S(r, "specDate"), CultureInfo.InvariantCulture)));
-Get("GetHourOfSpecMonthUtilization", r => Machine.Month(DateTime.Parse(S(r, "specDate"), CultureInfo.InvariantCulture)));
+Get("GetUtilizationRateObject", r => machine.Target);
+Get("GetSpecDayUtilization", r => machine.Day(DateTime.Parse(S(r, "specDate"), CultureInfo.InvariantCulture)));
+Get("GetHourOfSpecMonthUtilization", r => machine.Month(DateTime.Parse(S(r, "specDate"), CultureInfo.InvariantCulture)));
 
 // tool offsets
 Get("GetToolOffsetCount", r => machine.Tools.Length);
@@ -205,6 +205,9 @@ Get("sim/handle", r => bool.Parse(S(r, "on")) ? machine.XBits.Add(Machine.Handle
 Get("sim/light", r => machine.Light = I(r, "value"));
 Get("sim/unit", r => machine.Unit = I(r, "value"));
 Get("sim/panel", r => machine.Panel[S(r, "route")] = bool.Parse(S(r, "on")));
+Get("sim/target", r => machine.Target = D(r, "value"));
+Get("sim/shifts", r => machine.SetShifts(S(r, "minutes")));
+Get("sim/records", r => machine.SetDay(DateTime.Parse(S(r, "date"), CultureInfo.InvariantCulture), S(r, "rows")));
 Get("sim/axes", r => machine.SetAxes(I(r, "count")));
 Get("sim/requests", r => machine.Requests.GetValueOrDefault(S(r, "route")));
 Get("sim/keys", r => machine.Keys.ToList());
@@ -240,7 +243,17 @@ class Machine
         ["StandardToolLength"] = "100.000",
         ["ZAixsSetterHeight"] = "50.000",
     };
-    public readonly int[,] Shifts = { { 480, 1020 }, { 1020, 1440 } };
+    public int[,] Shifts = { { 480, 1020 }, { 1020, 1440 } };
+    public double Target = 80;
+
+    /// <summary>Sets the shifts from "480-1020,1020-1440" (minutes from midnight).</summary>
+    public int SetShifts(string minutes)
+    {
+        var shifts = minutes.Split(',').Select(s => s.Split('-').Select(int.Parse).ToArray()).ToArray();
+        Shifts = new int[shifts.Length, 2];
+        for (int i = 0; i < shifts.Length; i++) (Shifts[i, 0], Shifts[i, 1]) = (shifts[i][0], shifts[i][1]);
+        return shifts.Length;
+    }
     public readonly double[][] Tools = Enumerable.Range(1, 200).Select(n => new[] { 100 + n * 0.5, 0.0, n % 20 * 0.5, 0.0 }).ToArray();
     public readonly List<int> ToolTypes = Enumerable.Repeat(0, 200).ToList();
     public readonly Dictionary<string, List<StoredProgram>> Folders = new()
@@ -297,10 +310,19 @@ class Machine
         return Enumerable.Range(Line - 1, lines).Select(i => i >= 0 && i < program.Lines.Count ? program.Lines[i] : string.Empty).ToList();
     }
 
-    public static List<List<string>> Day(DateTime date)
+    private readonly Dictionary<DateTime, List<List<string>>> days = new();
+
+    /// <summary>
+    /// The day's records: made up once for a day of the last 90 (seeded by the date), none for
+    /// any other day, or what /sim/records set.
+    /// </summary>
+    public List<List<string>> Day(DateTime date)
     {
-        var random = new Random(date.Year * 1000 + date.DayOfYear);
+        date = date.Date;
+        if (days.TryGetValue(date, out var stored)) return stored;
         var rows = new List<List<string>>();
+        if (date > DateTime.Today || date < DateTime.Today.AddDays(-90)) return rows;
+        var random = new Random(date.Year * 1000 + date.DayOfYear);
         var states = new[] { "Run", "Run", "Idle", "Alarm", "Closed" };
         for (int minute = 0; minute < 1440;)
         {
@@ -309,10 +331,18 @@ class Machine
             rows.Add(new() { $"{minute / 60:00}:{minute % 60:00}", $"{end / 60:00}:{end % 60:00}", states[random.Next(states.Length)] });
             minute = end;
         }
-        return rows;
+        return days[date] = rows;
     }
 
-    public static List<List<string>> Month(DateTime date)
+    /// <summary>Sets a day's records from "08:00-12:00 Run;12:00-13:00 Idle;...".</summary>
+    public int SetDay(DateTime date, string rows)
+    {
+        days[date.Date] = rows.Split(';', StringSplitOptions.RemoveEmptyEntries)
+            .Select(row => row.Split(' ', '-')).Select(p => new List<string> { p[0], p[1], p[2] }).ToList();
+        return days[date.Date].Count;
+    }
+
+    public List<List<string>> Month(DateTime date)
     {
         var rows = new List<List<string>>();
         for (var day = new DateTime(date.Year, date.Month, 1); day <= date.Date; day = day.AddDays(1))
