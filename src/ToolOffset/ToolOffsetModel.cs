@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Input;
 
 namespace PrideTro.ToolOffset
 {
@@ -123,6 +124,99 @@ namespace PrideTro.ToolOffset
             }
         }
 
+
+        /// <summary>
+        /// The offset number, as the row shows it.
+        /// </summary>
+        public int ToolNumber => Index;
+
+        private string cellType = "Down";
+
+        /// <summary>
+        /// Which pair the row shows and edits: "Down" the length and its wear, "Up" the radius
+        /// and its wear.
+        /// </summary>
+        public string CellType
+        {
+            get => cellType;
+            set
+            {
+                if (!SetProperty(ref cellType, value)) return;
+                OnPropertyChanged(nameof(TLength));
+                OnPropertyChanged(nameof(TMeasure));
+                OnPropertyChanged(nameof(SetLengths));
+            }
+        }
+
+        public void SwitchCellType() => CellType = CellType == "Down" ? "Up" : "Down";
+
+        /// <summary>
+        /// The shown pair's value: the length, or the radius.
+        /// </summary>
+        public string TLength
+        {
+            get => CellType == "Down" ? ToolLength : ToolRadius;
+            set
+            {
+                if (CellType == "Down") ToolLength = value; else ToolRadius = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// The shown pair's wear.
+        /// </summary>
+        public string TMeasure
+        {
+            get => CellType == "Down" ? ToolLengthWear : ToolRadiusWear;
+            set
+            {
+                if (CellType == "Down") ToolLengthWear = value; else ToolRadiusWear = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public bool IsEnableMeasure => true;
+
+        private ToolOffsetLanguageModel Labels => Language as ToolOffsetLanguageModel ?? new ToolOffsetLanguageModel();
+
+        public string OffsetDownText => Labels.LengthComp;
+
+        public string OffsetUpText => Labels.RadiusComp;
+
+        /// <summary>
+        /// The names of the shown pair.
+        /// </summary>
+        public string SetLengths => CellType == "Down"
+            ? $"{Labels.LengthComp} / {Labels.LengthWear}"
+            : $"{Labels.RadiusComp} / {Labels.RadiusWear}";
+
+        private bool isSelected;
+
+        /// <summary>
+        /// Marks the row that a search found.
+        /// </summary>
+        public bool IsSelected
+        {
+            get => isSelected;
+            set
+            {
+                if (!SetProperty(ref isSelected, value)) return;
+                OnPropertyChanged(nameof(SelectedItemColor));
+                OnPropertyChanged(nameof(SelectedTextColor));
+            }
+        }
+
+        public Color SelectedItemColor => IsSelected ? Colors.Orange : Colors.White;
+
+        public Color SelectedTextColor => IsSelected ? Colors.White : Colors.Black;
+
+        /// <summary>
+        /// Told when one of the row's entries changed; the page's view model writes what changed.
+        /// </summary>
+        public Action<ToolOffsetModel> Edited { get; set; }
+
+        public ICommand EntryTextChangedCommand => new Command(() => Edited?.Invoke(this));
 
         /// <summary>
         /// If IsToolImageModify was never switched on, originalToolImage is still 0, so this resets

@@ -15,8 +15,12 @@ namespace PrideTro.ToolOffset
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The row's button switches it between its length and its radius.
+        /// </summary>
         private void Button_Clicked(object sender, EventArgs e)
         {
+            ((sender as Button)?.BindingContext as ToolOffsetModel)?.SwitchCellType();
         }
     }
 }

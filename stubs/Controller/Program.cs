@@ -113,7 +113,7 @@ foreach (var (route, column) in new[] { ("SetToolCompL", 0), ("SetToolCompWL", 1
     Refusable(route, r =>
     {
         int no = I(r, "no");
-        if (no < 1 || no > machine.Tools.Length) return (false, 0.0);
+        if (no < 1 || no > machine.Tools.Length || machine.EditProtect) return (false, 0.0);
         return (true, machine.Tools[no - 1][column] = D(r, "value"));
     });
 }
@@ -205,6 +205,7 @@ Get("sim/handle", r => bool.Parse(S(r, "on")) ? machine.XBits.Add(Machine.Handle
 Get("sim/light", r => machine.Light = I(r, "value"));
 Get("sim/unit", r => machine.Unit = I(r, "value"));
 Get("sim/panel", r => machine.Panel[S(r, "route")] = bool.Parse(S(r, "on")));
+Get("sim/protect", r => machine.EditProtect = bool.Parse(S(r, "on")));
 Get("sim/target", r => machine.Target = D(r, "value"));
 Get("sim/shifts", r => machine.SetShifts(S(r, "minutes")));
 Get("sim/records", r => machine.SetDay(DateTime.Parse(S(r, "date"), CultureInfo.InvariantCulture), S(r, "rows")));
@@ -266,6 +267,7 @@ class Machine
     };
 
     public int Unit;
+    public bool EditProtect;
     public int Light = 1;
     public int WorkCoordinate = 1;
     public int SpindleTool = 1;

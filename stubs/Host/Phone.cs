@@ -188,6 +188,7 @@ public sealed class Phone
         Label l when !string.IsNullOrEmpty(l.Text) || l.FormattedText != null => l.Text ?? l.FormattedText.ToString(),
         Image i when i.Source != null => $"Image {SourceName(i.Source)}",
         Microcharts.ChartView c when c.Chart != null => $"Chart: {c.Chart}",
+        ItemsView items => $"List of {items.ItemsSource?.Cast<object>().Count() ?? 0}",
         _ => null,
     };
 
@@ -316,6 +317,9 @@ public sealed class Phone
                 case "wait":
                     Settle(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
                     break;
+                case "scroll":
+                    Invoke(() => ScrollToEnd((ItemsView)Find(rest)));
+                    break;
                 case "scan":
                     Invoke(() => BarcodeScanning.CameraView.ShowCode(rest));
                     break;
@@ -331,6 +335,16 @@ public sealed class Phone
         }
         Settle();
         return Screen();
+    }
+
+    /// <summary>
+    /// Swipes a list to its end: it reports the scroll and that its last items are shown.
+    /// </summary>
+    private static void ScrollToEnd(ItemsView items)
+    {
+        var count = items.ItemsSource?.Cast<object>().Count() ?? 0;
+        items.SendScrolled(new ItemsViewScrolledEventArgs { FirstVisibleItemIndex = Math.Max(0, count - 5), LastVisibleItemIndex = count - 1 });
+        items.SendRemainingItemsThresholdReached();
     }
 
     private static (string, string) SplitLast(string text)
