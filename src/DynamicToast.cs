@@ -22,7 +22,8 @@ namespace PrideTro
     using global::DynamicToast;
 
     /// <summary>
-    /// A short message at the bottom of a page, coloured by its type, hidden again after a while.
+    /// A short message at the bottom of a page, with its type's icon and colour, hidden again after
+    /// a while.
     /// </summary>
     public class DynamicToast : ContentView
     {
@@ -30,12 +31,19 @@ namespace PrideTro
             nameof(ShowToastAction), typeof(ToastAction), typeof(DynamicToast), propertyChanged: OnShowToastActionChanged);
 
         private readonly Label message;
+        private readonly Image icon;
         private int shown;
 
         public DynamicToast()
         {
-            message = new Label { TextColor = Colors.White, Padding = new Thickness(20, 10), HorizontalTextAlignment = TextAlignment.Center };
-            Content = new Border { Content = message, StrokeShape = new Microsoft.Maui.Controls.Shapes.RoundRectangle { CornerRadius = 10 } };
+            message = new Label { TextColor = Colors.White, VerticalTextAlignment = TextAlignment.Center };
+            icon = new Image { WidthRequest = 20, HeightRequest = 20 };
+            Content = new Border
+            {
+                Padding = new Thickness(20, 10),
+                StrokeShape = new Microsoft.Maui.Controls.Shapes.RoundRectangle { CornerRadius = 10 },
+                Content = new HorizontalStackLayout { Spacing = 10, Children = { icon, message } },
+            };
             VerticalOptions = LayoutOptions.End;
             HorizontalOptions = LayoutOptions.Center;
             Margin = new Thickness(20, 40);
@@ -48,8 +56,6 @@ namespace PrideTro
             get => (ToastAction)GetValue(ShowToastActionProperty);
             set => SetValue(ShowToastActionProperty, value);
         }
-
-        public string Message => message.Text;
 
         private static void OnShowToastActionChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -65,12 +71,14 @@ namespace PrideTro
             MainThread.BeginInvokeOnMainThread(async () =>
             {
                 message.Text = text;
-                ((Border)Content).BackgroundColor = type switch
+                var (glyph, color) = type switch
                 {
-                    DynamicToastTypes.Success => Colors.Green,
-                    DynamicToastTypes.Error => Colors.Red,
-                    _ => Colors.Orange,
+                    DynamicToastTypes.Success => ("\uf00c", Colors.Green),
+                    DynamicToastTypes.Error => ("\uf00d", Colors.Red),
+                    _ => ("\uf071", Colors.Orange),
                 };
+                icon.Source = new FontImageSource { FontFamily = "FontSolid", Glyph = glyph, Color = Colors.White };
+                ((Border)Content).BackgroundColor = color;
                 IsVisible = true;
                 await Task.Delay(2500);
                 if (id == shown)

@@ -12,4 +12,10 @@ public partial class SearchProgramQRCodePage : ContentPage
         InitializeComponent();
         
     }
+
+    /// <summary>
+    /// Back closes the result panel first; only then does it leave the page.
+    /// </summary>
+    protected override bool OnBackButtonPressed() =>
+        (BindingContext as SearchProgramQRCodeViewModel)?.BackButtonPress() == true || base.OnBackButtonPressed();
 }

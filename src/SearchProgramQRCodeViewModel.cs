@@ -273,6 +273,10 @@ namespace PrideTro
             }
             else
             {
+                // Nothing found: the earlier result must not stay executable.
+                CanCall = false;
+                SelectedProgram = null;
+                SearchResult = searchResult;
                 SearchNoResult = true;
             }
         }
@@ -350,6 +354,8 @@ namespace PrideTro
             // Anything other than a non-empty barcode array is ignored.
             if (obj is BarcodeResult[] results && results.Length > 0)
             {
+                // One code per scan: the camera goes off, and Scan can be pressed again.
+                IsScaning = false;
                 // Only the first barcode is searched when several are detected.
                 var result = results[0].RawValue;
                 await DoSearchAsync(result);

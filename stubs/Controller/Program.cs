@@ -131,7 +131,7 @@ Get("SearchProgram", r =>
 });
 Refusable("SelectProgram", r =>
 {
-    var found = machine.Folders.TryGetValue(S(r, "path"), out var programs) && programs.Any(p => p.Name == S(r, "filename"));
+    var found = !machine.EditProtect && machine.Folders.TryGetValue(S(r, "path"), out var programs) && programs.Any(p => p.Name == S(r, "filename"));
     if (found) { machine.Program = S(r, "filename"); machine.Line = 0; }
     return (found, found ? machine.Program : null);
 });

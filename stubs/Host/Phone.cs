@@ -164,6 +164,11 @@ public sealed class Phone
             shown.Add(element);
             text.AppendLine($"{shown.Count}. {line}");
         }
+        if (element is CarouselView carousel && carousel.CurrentItem == null)
+        {
+            // The platform's carousel shows its first item until it is swiped.
+            carousel.CurrentItem = carousel.ItemsSource?.Cast<object>().FirstOrDefault();
+        }
         if (element is ItemsView items)
         {
             foreach (var item in Items(items)) Walk(item, text);
@@ -253,14 +258,22 @@ public sealed class Phone
         }
         for (var e = element; e != null; e = e.Parent)
         {
-            if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap)
+            if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is { Count: > 0 } taps)
             {
-                typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tap, new object[] { view, null });
+                foreach (var tap in taps)
+                {
+                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tap, new object[] { view, null });
+                }
                 return;
             }
             if (e is SwipeItemView swipeItem)
             {
                 swipeItem.Command?.Execute(swipeItem.CommandParameter);
+                return;
+            }
+            if (e.Parent is CarouselView carousel)
+            {
+                carousel.CurrentItem = e.BindingContext;
                 return;
             }
             if (e.Parent is SelectableItemsView list && list.SelectionMode != SelectionMode.None)
