@@ -268,6 +268,11 @@ class Machine
 
     public int Unit;
     public bool EditProtect;
+
+    public Machine()
+    {
+        Folders["HD"][0].Image = Convert.ToBase64String(Png.Grey(2, 2, new byte[] { 0, 90, 180, 255 }));
+    }
     public int Light = 1;
     public int WorkCoordinate = 1;
     public int SpindleTool = 1;

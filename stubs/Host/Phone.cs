@@ -102,6 +102,7 @@ public sealed class Phone
         DispatcherProvider.SetCurrent(dispatcher);
         DependencyService.RegisterSingleton<IFontNamedSizeService>(new FontSizes());
         typeof(DeviceInfo).GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new PhoneDeviceInfo() });
+        typeof(MediaPicker).GetMethod("SetDefault", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { DispatchProxy.Create<IMediaPicker, PhotoPicker>() });
     }
 
     public T Invoke<T>(Func<T> function) => dispatcher.Invoke(function);
@@ -333,6 +334,9 @@ public sealed class Phone
                 case "scroll":
                     Invoke(() => ScrollToEnd((ItemsView)Find(rest)));
                     break;
+                case "photo":
+                    PhotoPicker.Next = rest == "cancel" ? null : Path.GetFullPath(rest);
+                    break;
                 case "scan":
                     Invoke(() => BarcodeScanning.CameraView.ShowCode(rest));
                     break;
@@ -453,6 +457,24 @@ public class AlertDialogs : DispatchProxy
             phone.OnAlert((AlertArguments)args[1]);
         }
         return null;
+    }
+}
+
+/// <summary>
+/// The phone's photo picker: it answers the photo that the person chose beforehand with the
+/// "photo PATH" command, or nothing ("photo cancel", and at first).
+/// </summary>
+public class PhotoPicker : DispatchProxy
+{
+    public static string Next { get; set; }
+
+    protected override object Invoke(MethodInfo targetMethod, object[] args)
+    {
+        if (targetMethod.Name == nameof(IMediaPicker.PickPhotoAsync))
+        {
+            return Task.FromResult(Next == null ? null : new FileResult(Next));
+        }
+        return targetMethod.ReturnType == typeof(bool) ? false : null;
     }
 }
 

@@ -1,7 +1,8 @@
 namespace PrideTro.ProgramImage.Models;
 
 /// <summary>
-/// A program in one of the controller's folders, with its picture.
+/// A program in one of the controller's folders, with its picture (Base64 PNG or JPEG, or none),
+/// as GetFile lists it.
 /// </summary>
 public class ProgramModel
 {
@@ -13,4 +14,12 @@ public class ProgramModel
         HD,
         MEM
     }
+
+    public string FileName { get; set; }
+
+    public string Image { get; set; }
+
+    public bool HasImage => !string.IsNullOrEmpty(Image);
+
+    public ImageSource Picture => HasImage ? ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(Image))) : null;
 }
