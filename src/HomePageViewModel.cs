@@ -42,6 +42,8 @@ namespace PrideTro
                 NewApp("NC Times", "\uf017", typeof(NcTimes.NcTimesView)),
                 NewApp(language.TitleQRCodeSearch, "\uf029", typeof(SearchProgramQRCodePage)),
                 NewApp(language.TitleProgramImage, "\uf03e", typeof(ProgramImage.ProgramImageView)),
+                NewApp("CCD", "\uf030", typeof(Ccd.Views.CcdPage)),
+                NewApp(language.TitleVirtualPanel, "\uf11b", typeof(VirtualPanel.Views.VirtualPanelPage)),
             };
             foreach (var app in Apps)
             {

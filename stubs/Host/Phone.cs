@@ -192,7 +192,7 @@ public sealed class Phone
         CheckBox c => $"Check: {(c.IsChecked ? "x" : " ")}",
         Switch s => $"Switch: {(s.IsToggled ? "on" : "off")}",
         Label l when !string.IsNullOrEmpty(l.Text) || l.FormattedText != null => l.Text ?? l.FormattedText.ToString(),
-        Image i when i.Source != null => $"Image {SourceName(i.Source)}",
+        Image i when i.Source != null => $"Image {SourceName(i.Source)}{(i.Opacity < 0.5 ? " (dim)" : "")}",
         Microcharts.ChartView c when c.Chart != null => $"Chart: {c.Chart}",
         ItemsView items => $"List of {items.ItemsSource?.Cast<object>().Count() ?? 0}",
         _ => null,

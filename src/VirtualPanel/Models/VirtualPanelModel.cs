@@ -373,50 +373,50 @@ namespace PrideTro.VirtualPanel.Models
             {
                 Api = "GetSpindleCoolant",
                 Text = languageModel.CTS,
-                ImageOn = VirtualPanelImage.SpindleCoolant_G,
-                ImageOff = VirtualPanelImage.SpindleCoolant,
+                ImageOn = VirtualPanelImage.SpindleCoolant,
+                ImageOff = VirtualPanelImage.SpindleCoolant_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetFloorFlush",
                 Text = languageModel.FloorFlush,
-                ImageOn = VirtualPanelImage.FloorFlush_G,
-                ImageOff = VirtualPanelImage.FloorFlush,
+                ImageOn = VirtualPanelImage.FloorFlush,
+                ImageOff = VirtualPanelImage.FloorFlush_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetOilMist",
                 Text = languageModel.OilMist,
-                ImageOn = VirtualPanelImage.OilMist_G,
-                ImageOff = VirtualPanelImage.OilMist,
+                ImageOn = VirtualPanelImage.OilMist,
+                ImageOff = VirtualPanelImage.OilMist_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetMST",
                 Text = languageModel.MST,
-                ImageOn = VirtualPanelImage.MST_G,
-                ImageOff = VirtualPanelImage.MST,
+                ImageOn = VirtualPanelImage.MST,
+                ImageOff = VirtualPanelImage.MST_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetOVC",
                 Text = languageModel.OVC,
-                ImageOn = VirtualPanelImage.OVC_G,
-                ImageOff = VirtualPanelImage.OVC,
+                ImageOn = VirtualPanelImage.OVC,
+                ImageOff = VirtualPanelImage.OVC_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetMLK",
                 Text = languageModel.MLK,
-                ImageOn = VirtualPanelImage.MLK_G,
-                ImageOff = VirtualPanelImage.MLK,
+                ImageOn = VirtualPanelImage.MLK,
+                ImageOff = VirtualPanelImage.MLK_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetZAxisNeg",
                 Text = languageModel.ZAxisNeg,
-                ImageOn = VirtualPanelImage.ZAxisNeg_G,
-                ImageOff = VirtualPanelImage.ZAxisNeg,
+                ImageOn = VirtualPanelImage.ZAxisNeg,
+                ImageOff = VirtualPanelImage.ZAxisNeg_G,
             });
             // The endpoint and images use Edit while the label uses EditProtect, so this entry
             // shows the EditProtect text.
@@ -424,22 +424,22 @@ namespace PrideTro.VirtualPanel.Models
             {
                 Api = "GetEdit",
                 Text = languageModel.EditProtect,
-                ImageOn = VirtualPanelImage.Edit_G,
-                ImageOff = VirtualPanelImage.Edit,
+                ImageOn = VirtualPanelImage.Edit,
+                ImageOff = VirtualPanelImage.Edit_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetRetract3D",
                 Text = languageModel.Retract,
-                ImageOn = VirtualPanelImage.Retract3D_G,
-                ImageOff = VirtualPanelImage.Retract3D,
+                ImageOn = VirtualPanelImage.Retract3D,
+                ImageOff = VirtualPanelImage.Retract3D_G,
             });
             list.Add(new PLCStatus()
             {
                 Api = "GetABNeg",
                 Text = languageModel.ABAxisNeg,
-                ImageOn = VirtualPanelImage.ABNeg_G,
-                ImageOff = VirtualPanelImage.ABNeg,
+                ImageOn = VirtualPanelImage.ABNeg,
+                ImageOff = VirtualPanelImage.ABNeg_G,
             });
             // Only ArmJOG is listed; the forward and reverse arm jog images in VirtualPanelImage
             // are not used by this list.
@@ -447,8 +447,8 @@ namespace PrideTro.VirtualPanel.Models
             {
                 Api = "GetArmJOG",
                 Text = languageModel.ToolArmJog,
-                ImageOn = VirtualPanelImage.ArmJOG_G,
-                ImageOff = VirtualPanelImage.ArmJOG,
+                ImageOn = VirtualPanelImage.ArmJOG,
+                ImageOff = VirtualPanelImage.ArmJOG_G,
             });
 
             foreach(var item in list)
