@@ -44,6 +44,7 @@ namespace PrideTro
                 NewApp(language.TitleProgramImage, "\uf03e", typeof(ProgramImage.ProgramImageView)),
                 NewApp("CCD", "\uf030", typeof(Ccd.Views.CcdPage)),
                 NewApp(language.TitleVirtualPanel, "\uf11b", typeof(VirtualPanel.Views.VirtualPanelPage)),
+                NewApp(language.TitleCalibration, "\uf545", typeof(Calibration.CalibrationPage)),
             };
             foreach (var app in Apps)
             {

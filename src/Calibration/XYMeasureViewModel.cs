@@ -343,6 +343,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
         this.MeasurePoints = new double[5, 3];
         this.checkSettingPointNum = -1;
         this.MeasurePointIndex = 0;
+        this.MeasurePointAmount = number;
         this.ProgressItems = new ObservableCollection<ProgressItemData>();
         for (int i = 0; i < number; i++)
         {
@@ -500,6 +501,9 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
             int.TryParse(responseMeasureStyle.Values, out int measureStyle);
             // A reply that does not parse gives 0, which leaves the index at -1.
             this.MeasureStyleSelectedIndex = measureStyle - 1;
+            // The style's points and diagram are set up here too: the picker reports no change
+            // when the controller's style is the one it already shows.
+            MeasureStyleOnPickerSelectedIndexChangedExecute(null);
         }
 
         // 取得角度巨集變數值
@@ -804,6 +808,8 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
         IsMeasureFinished = false;
         IniMeasureProgressPoint(ProgressItemsAmount);
     }
+
+    public ICommand ResetCommand => new Command(() => resetButton_Clicked(this, EventArgs.Empty));
     #endregion
 
     #region 顯示量測結果
@@ -827,8 +833,8 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
                 break;
             case MeasureStyle.Y_Center:
                 ResultAngle = "0";
-                ResultX = Math.Round(((this.MeasurePoints[1, 0] - this.MeasurePoints[0, 0]) / 2 + this.MeasurePoints[0, 0].valueAddition(WorkpieceAxes[1].AxisValue)).valueSubtraction(ToolDiameter), 3);
-                ResultY = Math.Round(((this.MeasurePoints[1, 1] - this.MeasurePoints[0, 1]) / 2 + this.MeasurePoints[0, 1].valueAddition(WorkpieceAxes[0].AxisValue)).valueSubtraction(ToolDiameter), 3);
+                ResultX = Math.Round(((this.MeasurePoints[1, 0] - this.MeasurePoints[0, 0]) / 2 + this.MeasurePoints[0, 0]).valueSubtraction(WorkpieceAxes[0].AxisValue).valueSubtraction(ToolDiameter), 3);
+                ResultY = Math.Round(((this.MeasurePoints[1, 1] - this.MeasurePoints[0, 1]) / 2 + this.MeasurePoints[0, 1]).valueSubtraction(WorkpieceAxes[1].AxisValue).valueSubtraction(ToolDiameter), 3);
                 break;
             case MeasureStyle.XY_Center:
                 ResultAngle = "0";
@@ -969,22 +975,19 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
         // 新增會話框
         var yesNoMessageBox = new MessageBox(true);
         var offsetStringValue = string.Empty;
-        // The angle row is shown only when an angle variable is selected, and the X/Y rows only
-        // when a work coordinate is selected. Which values get written is decided later from these
+        // The rows shown follow the measure style: the angle for the angle styles, X and/or Y
+        // for the centre and corner styles. Which values get written is decided later from these
         // flags.
-        if (VarNoSelectedIndex != -1)
-        {
-            yesNoMessageBox.AngleShow = true;
-            yesNoMessageBox.AngleValue = ResultAngle;
-        }
-        if (CoordinatePositionSelectedIndex != -1)
-        {
-            yesNoMessageBox.XAxisShow = true;
-            yesNoMessageBox.YAxisShow = true;
-
-            yesNoMessageBox.XAxisValue = ResultX.ToString("#0.000");
-            yesNoMessageBox.YAxisValue = ResultY.ToString("#0.000");
-        }
+        yesNoMessageBox.XYZAxisShowHide(selectedMeasureMode);
+        yesNoMessageBox.VarNo = (VarNoSelectedIndex + 500).ToString();
+        yesNoMessageBox.AngleValue = ResultAngle;
+        yesNoMessageBox.XAxisValue = ResultX.ToString("#0.000");
+        yesNoMessageBox.YAxisValue = ResultY.ToString("#0.000");
+        // The work offset as the controller takes it: X,Y in axis order; an axis whose row is
+        // not shown is left empty, which leaves that axis's offset as it is.
+        offsetStringValue = string.Join(",",
+            yesNoMessageBox.XAxisShow ? ResultX.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) : "",
+            yesNoMessageBox.YAxisShow ? ResultY.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) : "");
 
         
         // Which values are written follows the flags set above: both the angle and the offset, the
@@ -1085,9 +1088,9 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
     {
         // Logs the counter and limit on each input.
         Console.WriteLine($"checkSettingPointNum = {checkSettingPointNum}, MeasurePointAmount  = { MeasurePointAmount}");
-        // Only counts from -1 up to MeasurePointAmount are accepted. MeasurePoints has 5 rows, so
+        // Only counts from -1 up to the last point's row are accepted. MeasurePoints has 5 rows, so
         // the index used must stay between 0 and 4.
-        if (checkSettingPointNum < MeasurePointAmount && checkSettingPointNum >= -1)
+        if (checkSettingPointNum < MeasurePointAmount - 1 && checkSettingPointNum >= -1)
         {
             checkSettingPointNum += 1;
             MeasurePointIndex = checkSettingPointNum;
@@ -1104,9 +1107,21 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
                 this.MeasurePoints[checkSettingPointNum, i] = models[i].AxisValue.valueSubtraction(workpieceAxesTemp[i].AxisValue);
             }
 
-            // Measuring is finished once the row index equals MeasurePointAmount. After that,
-            // inputs wait until a reset clears IsMeasureFinished.
-            if (checkSettingPointNum == MeasurePointAmount)
+            // The point's button shows the point taken, and the next point's button waits for it.
+            var taken = ProgressItems[checkSettingPointNum];
+            taken.Values = new[] { MeasurePoints[checkSettingPointNum, 0], MeasurePoints[checkSettingPointNum, 1], MeasurePoints[checkSettingPointNum, 2] };
+            taken.Color = Microsoft.Maui.Graphics.Colors.Green;
+            taken.PlayAnimation = false;
+            if (checkSettingPointNum + 1 < ProgressItems.Count)
+            {
+                ProgressItems[checkSettingPointNum + 1].IsEnable = true;
+                ProgressItems[checkSettingPointNum + 1].Color = null;
+                ProgressItems[checkSettingPointNum + 1].PlayAnimation = true;
+            }
+
+            // Measuring is finished once the last point's row is taken. After that, inputs wait
+            // until a reset clears IsMeasureFinished.
+            if (checkSettingPointNum == MeasurePointAmount - 1)
             {
                 IsMeasureFinished = true;
                 MeasurePointIndex = 0;

@@ -11,7 +11,8 @@
 // Payload shapes that the interface does not fix:
 // - Positions: {"X": "12.345", ...} axis name -> value text, in axis order (3 decimals metric,
 //   4 inch). GetCoordOffset(gn) the same for work coordinate gn (1 = G54 ... 6 = G59,
-//   7.. = G54.1P1..); SetCoordOffset(gn, offset): offset is "X,Y[,Z...]" values in axis order.
+//   7.. = G54.1P1..); SetCoordOffset(gn, offset): offset is "X,Y[,Z...]" values in axis order, an
+//   empty value leaving that axis as it is.
 //   GetCommonV500(no): {"#no": "value"}.
 // - GetCurrentTime: [year, month, day, hour, minute, second]. The seven time counters are packed
 //   as H*10000 + M*100 + S.
@@ -185,10 +186,13 @@ Get("SetCommonV500", r => machine.Common[I(r, "no")] = D(r, "value"));
 Get("GetCoordOffset", r => machine.Positions(machine.Offset(I(r, "gn"))));
 Refusable("SetCoordOffset", r =>
 {
-    var values = S(r, "offset").Split(',', StringSplitOptions.RemoveEmptyEntries);
-    if (values.Length == 0 || values.Length > machine.Axes.Length) return (false, null);
+    var values = S(r, "offset").Split(',');
+    if (values.All(v => v.Length == 0) || values.Length > machine.Axes.Length) return (false, null);
     var offset = machine.Offset(I(r, "gn"));
-    for (int i = 0; i < values.Length; i++) offset[i] = double.Parse(values[i], CultureInfo.InvariantCulture);
+    for (int i = 0; i < values.Length; i++)
+    {
+        if (values[i].Length > 0) offset[i] = double.Parse(values[i], CultureInfo.InvariantCulture);
+    }
     return (true, S(r, "offset"));
 });
 

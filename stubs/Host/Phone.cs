@@ -187,7 +187,7 @@ public sealed class Phone
         SearchBar s => $"Search: {s.Text} ({s.Placeholder})",
         Entry e => $"Entry: {e.Text} ({e.Placeholder})",
         Editor e => $"Editor: {e.Text}",
-        Picker p => $"Picker {p.Title}: {p.SelectedItem} ({p.SelectedIndex} of {p.Items.Count})",
+        Picker p => $"Picker {p.Title}: {(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "")} ({p.SelectedIndex} of {p.Items.Count})",
         DatePicker d => $"Date: {d.Date:yyyy-MM-dd}",
         CheckBox c => $"Check: {(c.IsChecked ? "x" : " ")}",
         Switch s => $"Switch: {(s.IsToggled ? "on" : "off")}",

@@ -1,0 +1,74 @@
+using PrideTro.Calibration;
+
+namespace Tests;
+
+/// <summary>
+/// XY measure: points are taken with the hand-wheel button at positions set on the controller
+/// stand-in, then calculated and written with Yes. The tool diameter is 0 and G54 is zero, so the
+/// results are the plain geometry.
+/// </summary>
+public class CalibrationTests
+{
+    private static Host.Phone Measure(int style, params (double X, double Y)[] points)
+    {
+        TestApp.Ask($"SetMesureStyle?value={style}");
+        TestApp.Ask("SetToolDiameter?value=0");
+        TestApp.Ask("SetCoordOffset?gn=1&offset=0,0,0,0,0");
+        TestApp.Ask("SetCommonV500?no=500&value=0");
+        var phone = TestApp.Start(TestApp.Machine());
+        phone.Execute("go CalibrationPage");
+        Assert.True(phone.WaitFor(() => phone.Screen().Contains("[P2]")));
+        var viewModel = phone.Invoke(() => (XYMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext);
+
+        for (int i = 0; i < points.Length; i++)
+        {
+            TestApp.Ask($"sim/move?axis=X&value={points[i].X}");
+            TestApp.Ask($"sim/move?axis=Y&value={points[i].Y}");
+            phone.Settle(1);
+            TestApp.Ask("sim/handle?on=true");
+            phone.Settle(0.8);
+            TestApp.Ask("sim/handle?on=false");
+            var point = i;
+            Assert.True(phone.WaitFor(() => viewModel.ProgressItems[point].Color == Colors.Green));
+            Assert.Equal(points[i].X, phone.Invoke(() => viewModel.ProgressItems[point].Values[0]));
+        }
+        Assert.True(phone.WaitFor(() => viewModel.IsMeasureFinished));
+        phone.Execute("tap Calculate");
+        Assert.True(phone.WaitFor(() => phone.Screen().Contains("[Yes]")));
+        phone.Execute("tap Yes");
+        Assert.True(phone.WaitFor(() => phone.Screen().Contains("Success")));
+        return phone;
+    }
+
+    [Fact]
+    public void XCenterFromTwoPointsIsWrittenToTheWorkOffset()
+    {
+        var phone = Measure(1, (10, 5), (30, 5));
+        Assert.Contains("\"X\":\"20.000\",\"Y\":\"0.000\"", TestApp.Ask("GetCoordOffset?gn=1"));
+        Assert.True(phone.WaitFor(() => phone.Screen().Contains("20.000")));
+        TestApp.Ask("SetToolDiameter?value=10");
+    }
+
+    [Fact]
+    public void YCenterAndCircleCentreWriteOnlyTheirAxes()
+    {
+        Measure(2, (7, 10), (7, 30));
+        Assert.Contains("\"X\":\"0.000\",\"Y\":\"20.000\"", TestApp.Ask("GetCoordOffset?gn=1"));
+
+        Measure(3, (60, 40), (50, 50), (40, 40));
+        Assert.Contains("\"X\":\"50.000\",\"Y\":\"40.000\"", TestApp.Ask("GetCoordOffset?gn=1"));
+        TestApp.Ask("SetToolDiameter?value=10");
+    }
+
+    [Fact]
+    public void XAngleWritesTheAngleVariableAndACornerItsPoint()
+    {
+        Measure(4, (0, 0), (10, 10));
+        Assert.Contains("\"#500\":\"45.0000\"", TestApp.Ask("GetCommonV500?no=500"));
+        Assert.Contains("\"X\":\"0.000\",\"Y\":\"0.000\"", TestApp.Ask("GetCoordOffset?gn=1"));
+
+        Measure(7, (1, 2), (3, 4));
+        Assert.Contains("\"X\":\"3.000\",\"Y\":\"4.000\"", TestApp.Ask("GetCoordOffset?gn=1"));
+        TestApp.Ask("SetToolDiameter?value=10");
+    }
+}
