@@ -72,3 +72,49 @@ public class CalibrationTests
         TestApp.Ask("SetToolDiameter?value=10");
     }
 }
+
+public class ZMeasureTests
+{
+    private static (Host.Phone, ZMeasureViewModel) OpenZMeasure()
+    {
+        var phone = TestApp.Start(TestApp.Machine());
+        phone.Execute("go CalibrationPage");
+        Assert.True(phone.WaitFor(() => phone.Screen().Contains("Z measure")));
+        phone.Execute("tap Z measure");
+        var viewModel = phone.Invoke(() => (ZMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext);
+        Assert.True(phone.WaitFor(() => viewModel.SetterHeight != null && viewModel.MachineAxes.Count > 2 && viewModel.MachineAxes[2].AxisValue != null));
+        return (phone, viewModel);
+    }
+
+    [Fact]
+    public void TheZPointGivesTheSpindleToolsLengthOffset()
+    {
+        TestApp.Ask("SetStandardToolLength?value=100");
+        TestApp.Ask("SetZAixsSetterHeight?value=-300");
+        var (phone, viewModel) = OpenZMeasure();
+        TestApp.Ask("sim/move?axis=Z&value=-180");
+        phone.Settle(1);
+        TestApp.Ask("sim/handle?on=true");
+        phone.Settle(0.8);
+        TestApp.Ask("sim/handle?on=false");
+        Assert.True(phone.WaitFor(() => viewModel.ZPoint == -180));
+
+        phone.Execute("tap Calculate");
+        Assert.Contains("220.000", phone.Screen());
+        phone.Execute("tap Yes");
+        Assert.True(phone.WaitFor(() => viewModel.SpindleToolOffset == "220.000"));
+        Assert.Contains("220.000", TestApp.Ask("GetToolLengthBySpindleOffset"));
+    }
+
+    [Fact]
+    public void ASetterHeightThatIsNotANumberIsRefused()
+    {
+        TestApp.Ask("SetZAixsSetterHeight?value=-300");
+        var (phone, viewModel) = OpenZMeasure();
+        var screen = phone.Screen();
+        var entry = screen.Split('\n').SkipWhile(l => !l.EndsWith("Setter height")).Skip(1).First().Split('.')[0];
+        phone.Execute($"type {entry} x");
+        Assert.True(phone.WaitFor(() => phone.Screen().Contains("Fail") && viewModel.SetterHeight == "-300.000"));
+        Assert.Contains("-300", TestApp.Ask("GetZAixsSetterHeight"));
+    }
+}

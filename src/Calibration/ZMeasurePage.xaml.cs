@@ -1,5 +1,8 @@
 namespace PrideTro.Calibration;
 
+/// <summary>
+/// The Z measure tab: bound to ZMeasureViewModel by CalibrationViewModel.
+/// </summary>
 public partial class ZMeasurePage : ContentView
 {
     public ZMeasurePage()
@@ -7,7 +10,11 @@ public partial class ZMeasurePage : ContentView
         InitializeComponent();
     }
 
+    /// <summary>
+    /// Shows the diagram of the tool-setter measurement.
+    /// </summary>
     public void setBindingImage()
     {
+        diagram.Source = ImageSource.FromFile("calibration11_1.png");
     }
 }

@@ -246,7 +246,7 @@ class Machine
         ["MesureStyle"] = "1",
         ["WorkpieceCoordinate"] = "G54",
         ["StandardToolLength"] = "100.000",
-        ["ZAixsSetterHeight"] = "50.000",
+        ["ZAixsSetterHeight"] = "-300.000",
     };
     public int[,] Shifts = { { 480, 1020 }, { 1020, 1440 } };
     public double Target = 80;
