@@ -45,6 +45,7 @@ namespace PrideTro
                 NewApp("CCD", "\uf030", typeof(Ccd.Views.CcdPage)),
                 NewApp(language.TitleVirtualPanel, "\uf11b", typeof(VirtualPanel.Views.VirtualPanelPage)),
                 NewApp(language.TitleCalibration, "\uf545", typeof(Calibration.CalibrationPage)),
+                NewApp(language.TitleKeyboard, "\uf11c", typeof(Views.KeyboardPage)),
             };
             foreach (var app in Apps)
             {
