@@ -136,8 +136,8 @@ public class ZMeasureViewModel : PropertyChangeBase, IDataCatcher
     }
 
     /// <summary>
-    /// Polls the machine position and the hand-wheel button as XY measure does: a press of 1 to
-    /// 11 polls of 250 ms takes the Z point when released, 12 or more clears it.
+    /// Polls the machine position and the hand-wheel button (X bit 543) as XY measure does: a
+    /// press of 1 to 11 polls of 250 ms takes the Z point when released, 12 or more clears it.
     /// </summary>
     private async Task PollAsync(CancellationToken token)
     {
@@ -158,7 +158,7 @@ public class ZMeasureViewModel : PropertyChangeBase, IDataCatcher
                 }
             }
 
-            var handle = await _webApi.GetIsHandleOn();
+            var handle = await _webApi.GetXbitOn(543);
             if (handle.State == 0 && handle.Values)
             {
                 count_timer++;
@@ -172,7 +172,8 @@ public class ZMeasureViewModel : PropertyChangeBase, IDataCatcher
             }
             else
             {
-                if (count_timer >= 1 && count_timer < 12 && !IsMeasureFinished) pointRequested = true;
+                // A point is taken only while the machine is in hand-wheel mode.
+                if (count_timer >= 1 && count_timer < 12 && !IsMeasureFinished) pointRequested = (await _webApi.GetIsHandleOn()).Values;
                 else if (count_timer >= 12) ZPoint = null;
                 count_timer = 0;
                 HintMessage = string.Empty;

@@ -180,7 +180,7 @@ Get("GetZAixsSetterHeight", r => machine.Settings["ZAixsSetterHeight"]);
 Get("SetZAixsSetterHeight", r => machine.Settings["ZAixsSetterHeight"] = S(r, "value"));
 Get("GetCalibrationSpindleToolNumber", r => machine.SpindleTool);
 Get("GetToolLengthBySpindleOffset", r => machine.Tools[machine.SpindleTool - 1][0].ToString("0.000", CultureInfo.InvariantCulture));
-Get("GetIsHandleOn", r => machine.XBits.Contains(Machine.HandleButton));
+Get("GetIsHandleOn", r => machine.HandleMode);
 Get("GetCommonV500", r => new Dictionary<string, string> { [$"#{I(r, "no")}"] = machine.Common.GetValueOrDefault(I(r, "no")).ToString("0.0000", CultureInfo.InvariantCulture) });
 Get("SetCommonV500", r => machine.Common[I(r, "no")] = D(r, "value"));
 Get("GetCoordOffset", r => machine.Positions(machine.Offset(I(r, "gn"))));
@@ -207,6 +207,7 @@ Get("SendShortCutKey", r => Key($"shortcut {S(r, "keyData")}"));
 Get("sim/move", r => machine.Mach[Array.IndexOf(machine.Axes, S(r, "axis"))] = D(r, "value"));
 Get("sim/handle", r => bool.Parse(S(r, "on")) ? machine.XBits.Add(Machine.HandleButton) : !machine.XBits.Remove(Machine.HandleButton));
 Get("sim/light", r => machine.Light = I(r, "value"));
+Get("sim/handlemode", r => machine.HandleMode = bool.Parse(S(r, "on")));
 Get("sim/unit", r => machine.Unit = I(r, "value"));
 Get("sim/panel", r => machine.Panel[S(r, "route")] = bool.Parse(S(r, "on")));
 Get("sim/protect", r => machine.EditProtect = bool.Parse(S(r, "on")));
@@ -272,6 +273,7 @@ class Machine
 
     public int Unit;
     public bool EditProtect;
+    public bool HandleMode = true;
 
     public Machine()
     {
