@@ -2,11 +2,23 @@ namespace PrideTro.Animations
 {
     /// <summary>
     /// A Font Awesome glyph that the animations below move; like IncorrectAnimation, each run
-    /// happens off the caller's thread.
+    /// happens off the caller's thread. Those with IsStartAnimate run when it turns true.
     /// </summary>
     public abstract class GlyphAnimation : ContentView
     {
+        public static readonly BindableProperty IsStartAnimateProperty = BindableProperty.Create(
+            nameof(IsStartAnimate), typeof(bool), typeof(GlyphAnimation), false,
+            propertyChanged: (bindable, oldValue, newValue) => { if ((bool)newValue) Task.Run(((GlyphAnimation)bindable).Run); });
+
         protected readonly Image icon;
+
+        public bool IsStartAnimate
+        {
+            get => (bool)GetValue(IsStartAnimateProperty);
+            set => SetValue(IsStartAnimateProperty, value);
+        }
+
+        protected virtual Task Run() => Task.CompletedTask;
 
         protected GlyphAnimation(string glyph, Color color)
         {
@@ -26,28 +38,14 @@ namespace PrideTro.Animations
     /// </summary>
     public class CheckedAnimation : GlyphAnimation
     {
-        public static readonly BindableProperty IsStartAnimateProperty = BindableProperty.Create(
-            nameof(IsStartAnimate), typeof(bool), typeof(CheckedAnimation), false, propertyChanged: OnIsStartAnimateChanged);
-
         public CheckedAnimation() : base("\uf00c", Colors.LimeGreen)
         {
         }
 
-        public bool IsStartAnimate
+        protected override async Task Run()
         {
-            get => (bool)GetValue(IsStartAnimateProperty);
-            set => SetValue(IsStartAnimateProperty, value);
-        }
-
-        private static void OnIsStartAnimateChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            var control = (CheckedAnimation)bindable;
-            if (!(bool)newValue) return;
-            Task.Run(async () =>
-            {
-                control.icon.Scale = 0;
-                await control.icon.ScaleTo(0.6, 300, Easing.SpringOut);
-            });
+            icon.Scale = 0;
+            await icon.ScaleTo(0.6, 300, Easing.SpringOut);
         }
     }
 
@@ -56,31 +54,17 @@ namespace PrideTro.Animations
     /// </summary>
     public class ConnectAnimation : GlyphAnimation
     {
-        public static readonly BindableProperty IsStartAnimateProperty = BindableProperty.Create(
-            nameof(IsStartAnimate), typeof(bool), typeof(ConnectAnimation), false, propertyChanged: OnIsStartAnimateChanged);
-
         public ConnectAnimation() : base("\uf110", Colors.White)
         {
         }
 
-        public bool IsStartAnimate
+        protected override async Task Run()
         {
-            get => (bool)GetValue(IsStartAnimateProperty);
-            set => SetValue(IsStartAnimateProperty, value);
-        }
-
-        private static void OnIsStartAnimateChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            var control = (ConnectAnimation)bindable;
-            if (!(bool)newValue) return;
-            Task.Run(async () =>
+            while (IsStartAnimate)
             {
-                while (control.IsStartAnimate)
-                {
-                    await control.icon.RotateTo(360, 1000);
-                    control.icon.Rotation = 0;
-                }
-            });
+                await icon.RotateTo(360, 1000);
+                icon.Rotation = 0;
+            }
         }
     }
 
