@@ -16,6 +16,7 @@ public class MonitorTests
     [Fact]
     public void ProgramTabShowsTheRunningProgramAndAxisTabFollowsTheMachine()
     {
+        TestApp.Ask("SelectProgram?path=MEM&filename=O0001");
         var phone = OpenMonitor();
         Assert.True(phone.WaitFor(() => phone.Screen().Contains("O O0001") && phone.Screen().Contains("CYC ")));
 
