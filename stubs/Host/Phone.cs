@@ -334,6 +334,9 @@ public sealed class Phone
                 case "scroll":
                     Invoke(() => ScrollToEnd((ItemsView)Find(rest)));
                     break;
+                case "camera":
+                    BarcodeScanning.Methods.CameraPermissionGranted = rest != "deny";
+                    break;
                 case "photo":
                     PhotoPicker.Next = rest == "cancel" ? null : Path.GetFullPath(rest);
                     break;

@@ -1,6 +1,7 @@
 // Phone stand-in's entry point: starts the app and reads commands from standard input, one a line
 // (tap X, type X TEXT, pick X INDEX, date X YYYY-MM-DD, scroll X, back, flyout, go ROUTE,
-// wait SECONDS, scan CODE, photo PATH|cancel, show, quit), printing the screen after each.
+// wait SECONDS, scan CODE, photo PATH|cancel, camera allow|deny, show, quit), printing the screen
+// after each.
 using Host;
 
 var phone = Phone.Start();
