@@ -35,4 +35,17 @@ public class BuildTests
         }
         Assert.True(failures.Count == 0, string.Join("\n", failures));
     }
+
+    /// <summary>
+    /// Every caption of the language resources has a text.
+    /// </summary>
+    [Fact]
+    public void EveryLanguageKeyHasAText()
+    {
+        var captions = typeof(App).Assembly.GetType("PrideTro.Resources.Localization.language")
+            .GetProperties(BindingFlags.Static | BindingFlags.NonPublic)
+            .Where(p => p.PropertyType == typeof(string)).ToList();
+        Assert.Equal(137, captions.Count);
+        Assert.Empty(captions.Where(p => string.IsNullOrEmpty((string)p.GetValue(null))).Select(p => p.Name));
+    }
 }
