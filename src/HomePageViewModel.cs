@@ -75,8 +75,6 @@ namespace PrideTro
 
         public ICommand AppearingCommand => new Command(Connect);
 
-        public ICommand DisappearingCommand => new Command(() => { });
-
         public ICommand ConnectCommand => new Command(Connect);
 
         public ICommand SelectMachineCommand => new Command(() =>
