@@ -15,9 +15,7 @@ public class CalibrationTests
         TestApp.Ask("SetToolDiameter?value=0");
         TestApp.Ask("SetCoordOffset?gn=1&offset=0,0,0,0,0");
         TestApp.Ask("SetCommonV500?no=500&value=0");
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go CalibrationPage");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("[P2]")));
+        var phone = TestApp.Open("CalibrationPage", "[P2]");
         var viewModel = phone.Invoke(() => (XYMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext);
 
         for (int i = 0; i < points.Length; i++)
@@ -77,9 +75,7 @@ public class ZMeasureTests
 {
     private static (Host.Phone, ZMeasureViewModel) OpenZMeasure()
     {
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go CalibrationPage");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("Z measure")));
+        var phone = TestApp.Open("CalibrationPage", "Z measure");
         phone.Execute("tap Z measure");
         var viewModel = phone.Invoke(() => (ZMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext);
         Assert.True(phone.WaitFor(() => viewModel.SetterHeight != null && viewModel.MachineAxes.Count > 2 && viewModel.MachineAxes[2].AxisValue != null));

@@ -33,9 +33,7 @@ public class CcdAndPanelTests
     [Fact]
     public void ASwitchedPanelBitShowsOnItsIndicator()
     {
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go VirtualPanelPage");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("OilMist_G.png")));
+        var phone = TestApp.Open("VirtualPanelPage", "OilMist_G.png");
 
         TestApp.Ask("sim/panel?route=GetOilMist&on=true");
         try

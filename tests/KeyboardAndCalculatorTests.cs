@@ -9,9 +9,7 @@ public class KeyboardAndCalculatorTests
     [Fact]
     public void TappedKeysArriveInOrderAndThreeSymbolsGoAsShortcuts()
     {
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go KeyboardPage");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("[EOB]")));
+        var phone = TestApp.Open("KeyboardPage", "[EOB]");
 
         foreach (var key in new[] { "G", "0", "1", "Enter", "EOB", "#", "ABC/123", "Caps", "a", "+", "&", "(" })
         {

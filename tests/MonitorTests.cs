@@ -51,9 +51,7 @@ public class MonitorTests
     [Fact]
     public void NcTimesShowTheClockAndThePackedCountersAndStopWhenLeft()
     {
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go NcTimesView");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("812:30:00")));
+        var phone = TestApp.Open("NcTimesView", "812:30:00");
         Assert.Contains(DateTime.Now.ToString("yyyy.M.d"), phone.Screen());
 
         phone.Execute("go //HomePage");

@@ -9,9 +9,7 @@ public class ProgramImageTests
     {
         var picture = Path.Combine(Path.GetTempPath(), "program-picture.png");
         File.WriteAllBytes(picture, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGNgAAAAAgABSK+kcQAAAABJRU5ErkJggg=="));
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go ProgramImageView");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("FLANGE")));
+        var phone = TestApp.Open("ProgramImageView", "FLANGE");
         phone.Execute("tap MEM");
         Assert.True(phone.WaitFor(() => phone.Screen().Contains("O2000")));
 

@@ -4,9 +4,7 @@ public class QRCodeSearchTests
 {
     private static Host.Phone OpenSearch()
     {
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go SearchProgramQRCodePage");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("[Scan]")));
+        var phone = TestApp.Open("SearchProgramQRCodePage", "[Scan]");
         return phone;
     }
 

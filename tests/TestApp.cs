@@ -68,6 +68,17 @@ public static class TestApp
         return phone;
     }
 
+    /// <summary>
+    /// Starts the app with one machine, opens the page of this route and waits until it shows the text.
+    /// </summary>
+    public static Phone Open(string route, string shown)
+    {
+        var phone = Start(Machine());
+        phone.Execute($"go {route}");
+        Assert.True(phone.WaitFor(() => phone.Screen().Contains(shown)), phone.Screen());
+        return phone;
+    }
+
     public static MachineModel Machine(string name = "Mill1") => new() { Name = name, IP = "127.0.0.1", MacAddress = "0:1A:2B:3C:4D:5E" };
 
     /// <summary>Asks the controller stand-in directly (its /sim routes, or a getter).</summary>

@@ -6,9 +6,7 @@ public class ToolOffsetTests
 {
     private static Host.Phone OpenToolOffset()
     {
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go ToolOffsetPage");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("List of 20")));
+        var phone = TestApp.Open("ToolOffsetPage", "List of 20");
         return phone;
     }
 

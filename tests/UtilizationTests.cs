@@ -6,9 +6,7 @@ public class UtilizationTests
 {
     private static Host.Phone OpenUtilization()
     {
-        var phone = TestApp.Start(TestApp.Machine());
-        phone.Execute("go UtilizationDailyStatusPage");
-        Assert.True(phone.WaitFor(() => phone.Screen().Contains("Chart: BarChart")));
+        var phone = TestApp.Open("UtilizationDailyStatusPage", "Chart: BarChart");
         return phone;
     }
 
