@@ -63,18 +63,34 @@ public class ToolOffsetTests
     }
 
     [Fact]
-    public void ARefusedWriteToastsFail()
+    public void ARefusedWriteToastsFailShowsTheControllersValueAndIsNotWrittenLater()
     {
-        var phone = OpenToolOffset();
-        TestApp.Ask("sim/protect?on=true");
+        TestApp.Ask("SetToolCompL?no=4&value=3.9375");
+        TestApp.Ask("SetToolCompWL?no=4&value=0.0004");
+        TestApp.Ask("sim/unit?value=1");
         try
         {
-            phone.Execute($"type {OnRow(phone.Screen(), 3, 3)} 0.5");
+            var phone = OpenToolOffset();
+            var screen = phone.Screen();
+            Assert.Contains($"{OnRow(screen, 4, 2)}. Entry: 3.9375", screen);
+            Assert.Contains($"{OnRow(screen, 4, 3)}. Entry: 0.0004", screen);
+
+            TestApp.Ask("sim/protect?on=true");
+            var wear = OnRow(screen, 3, 3);
+            phone.Execute($"type {wear} 0.777");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("Fail")));
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains($"{wear}. Entry: 0.0000")), phone.Screen());
+
+            TestApp.Ask("sim/protect?on=false");
+            var writes = TestApp.Ask("sim/requests?route=SetToolCompWL");
+            phone.Execute($"tap {OnRow(screen, 3, 1)}");
+            phone.Settle(1);
+            Assert.Equal(writes, TestApp.Ask("sim/requests?route=SetToolCompWL"));
         }
         finally
         {
             TestApp.Ask("sim/protect?on=false");
+            TestApp.Ask("sim/unit?value=0");
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Input;
 using DynamicToast;
+using PrideTro.Extensions;
 using PrideTro.Models;
 using PrideTro.Resources.Localization;
 using PrideTro.Utils;
@@ -22,6 +23,7 @@ namespace PrideTro.ToolOffset
         private string title;
         private bool isLoading;
         private int count;
+        private int unit;
         private CollectionView collectionView;
 
         public ToolOffsetViewModel()
@@ -43,6 +45,8 @@ namespace PrideTro.ToolOffset
         public ICommand ContentPageAppearingCommand => new Command(async () =>
         {
             if (ToolOffsetTable.Count > 0) return;
+            var unitResult = await webApi.NcUnit();
+            if (unitResult.State == 0) unit = unitResult.Values;
             var result = await webApi.GetToolOffsetCount();
             count = result.State == 0 ? result.Values : 0;
             await LoadNextBlockAsync();
@@ -96,7 +100,7 @@ namespace PrideTro.ToolOffset
             IsLoading = false;
         }
 
-        private static string Text(double value) => value.ToString("0.000", CultureInfo.InvariantCulture);
+        private string Text(double value) => value.ToUnitString(unit);
 
         /// <summary>
         /// Loads the table up to the offset number, marks its row and scrolls to it; anything
@@ -119,32 +123,37 @@ namespace PrideTro.ToolOffset
 
         /// <summary>
         /// Writes each of the row's four values that is a number and differs from what was last
-        /// read or written, and tells whether the controller took it.
+        /// read or written, and tells whether the controller took it; a refused value is put back
+        /// to that one, so that nothing writes it later.
         /// </summary>
         private async void OnRowEdited(ToolOffsetModel row)
         {
             var original = originals[row.Index];
             if (row.IsEqual(original)) return;
-            var fields = new (string Now, string Before, Func<int, double, Task<WebApiResultBaseModel<double>>> Write)[]
+            var fields = new (string Now, string Before, Func<int, double, Task<WebApiResultBaseModel<double>>> Write, Action<string> Restore)[]
             {
-                (row.ToolLength, original.ToolLength, webApi.SetToolCompL),
-                (row.ToolLengthWear, original.ToolLengthWear, webApi.SetToolCompWL),
-                (row.ToolRadius, original.ToolRadius, webApi.SetToolCompD),
-                (row.ToolRadiusWear, original.ToolRadiusWear, webApi.SetToolCompWD),
+                (row.ToolLength, original.ToolLength, webApi.SetToolCompL, v => row.ToolLength = v),
+                (row.ToolLengthWear, original.ToolLengthWear, webApi.SetToolCompWL, v => row.ToolLengthWear = v),
+                (row.ToolRadius, original.ToolRadius, webApi.SetToolCompD, v => row.ToolRadius = v),
+                (row.ToolRadiusWear, original.ToolRadiusWear, webApi.SetToolCompWD, v => row.ToolRadiusWear = v),
             };
-            foreach (var (now, before, write) in fields)
+            foreach (var (now, before, write, restore) in fields)
             {
                 if (now == before || !double.TryParse(now, NumberStyles.Float, CultureInfo.InvariantCulture, out var value)) continue;
                 var result = await write(row.Index, value);
                 if (result.State == 0)
                 {
-                    originals[row.Index] = row.Copy();
                     ShowToast.ShowToastAction(DynamicToastTypes.Success, ((ToolOffsetLanguageModel)Language).Success);
                 }
                 else
                 {
+                    restore(before);
+                    // Setting the shown pair again makes its entries show the restored value.
+                    row.TLength = row.TLength;
+                    row.TMeasure = row.TMeasure;
                     ShowToast.ShowToastAction(DynamicToastTypes.Error, ((ToolOffsetLanguageModel)Language).Fail);
                 }
+                originals[row.Index] = row.Copy();
             }
         }
     }
