@@ -44,6 +44,18 @@ public class QRCodeSearchTests
         Assert.Contains("No result", screen);
         Assert.DoesNotContain("O9001", screen);
         Assert.Contains("[Execute] (disabled)", screen);
+        phone.Execute("back");
+
+        phone.Execute("tap MEM");
+        phone.Execute("tap HD");
+        phone.Execute("tap Scan");
+        phone.Execute("scan 1234");
+        phone.Execute("tap O1234_HD");
+        phone.Execute("back");
+        phone.Execute("tap Scan");
+        Assert.DoesNotContain("O1234", phone.Execute("scan O2000"));
+        phone.Execute("tap Execute");
+        Assert.True(phone.WaitFor(() => TestApp.Ask("GetCurrentMainPrgInfo").Contains("\"O\":\"O2000\"")));
     }
 
     [Fact]

@@ -165,10 +165,12 @@ public sealed class Phone
             shown.Add(element);
             text.AppendLine($"{shown.Count}. {line}");
         }
-        if (element is CarouselView carousel && carousel.CurrentItem == null)
+        if (element is CarouselView carousel)
         {
-            // The platform's carousel shows its first item until it is swiped.
-            carousel.CurrentItem = carousel.ItemsSource?.Cast<object>().FirstOrDefault();
+            // The platform's carousel shows its first item until it is swiped, and again when its
+            // items no longer hold the one it showed.
+            var all = carousel.ItemsSource?.Cast<object>().ToList() ?? new();
+            if (!all.Contains(carousel.CurrentItem)) carousel.CurrentItem = all.FirstOrDefault();
         }
         if (element is ItemsView items)
         {
