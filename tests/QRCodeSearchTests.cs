@@ -2,11 +2,7 @@ namespace Tests;
 
 public class QRCodeSearchTests
 {
-    private static Host.Phone OpenSearch()
-    {
-        var phone = TestApp.Open("SearchProgramQRCodePage", "[Scan]");
-        return phone;
-    }
+    private static Host.Phone OpenSearch() => TestApp.Open("SearchProgramQRCodePage", "[Scan]");
 
     [Fact]
     public void ScannedCodeFindsProgramsInTheChosenFoldersAndExecutesTheChosenOne()

@@ -4,11 +4,7 @@ namespace Tests;
 
 public class ToolOffsetTests
 {
-    private static Host.Phone OpenToolOffset()
-    {
-        var phone = TestApp.Open("ToolOffsetPage", "List of 20");
-        return phone;
-    }
+    private static Host.Phone OpenToolOffset() => TestApp.Open("ToolOffsetPage", "List of 20");
 
     private static ToolOffsetViewModel ViewModel(Host.Phone phone) => phone.Invoke(() => (ToolOffsetViewModel)phone.Shell.CurrentPage.BindingContext);
 

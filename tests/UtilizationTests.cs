@@ -4,11 +4,7 @@ namespace Tests;
 
 public class UtilizationTests
 {
-    private static Host.Phone OpenUtilization()
-    {
-        var phone = TestApp.Open("UtilizationDailyStatusPage", "Chart: BarChart");
-        return phone;
-    }
+    private static Host.Phone OpenUtilization() => TestApp.Open("UtilizationDailyStatusPage", "Chart: BarChart");
 
     [Fact]
     public void ADaysRecordsGiveTheShiftsStatusBarsAndRates()
