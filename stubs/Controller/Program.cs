@@ -166,18 +166,11 @@ app.MapGet("/Assets/Image/VirtualPanel/{name}", (string name) => Results.Bytes(P
 Get("GetXbitOn", r => machine.XBits.Contains(I(r, "address")));
 Get("SetBeepOn", r => { machine.Beeps.Add(bool.Parse(S(r, "status"))); return bool.Parse(S(r, "status")); });
 Get("GetNcCalibrationUnit", r => machine.Unit);
-Get("GetToolDiameter", r => machine.Settings["ToolDiameter"]);
-Get("SetToolDiameter", r => machine.Settings["ToolDiameter"] = S(r, "value"));
-Get("GetAngleMacro", r => machine.Settings["AngleMacro"]);
-Get("SetAngleMacro", r => machine.Settings["AngleMacro"] = S(r, "value"));
-Get("GetMesureStyle", r => machine.Settings["MesureStyle"]);
-Get("SetMesureStyle", r => machine.Settings["MesureStyle"] = S(r, "value"));
-Get("GetWorkpieceCoordinate", r => machine.Settings["WorkpieceCoordinate"]);
-Get("SetWorkpieceCoordinate", r => machine.Settings["WorkpieceCoordinate"] = S(r, "value"));
-Get("GetStandardToolLength", r => machine.Settings["StandardToolLength"]);
-Get("SetStandardToolLength", r => machine.Settings["StandardToolLength"] = S(r, "value"));
-Get("GetZAixsSetterHeight", r => machine.Settings["ZAixsSetterHeight"]);
-Get("SetZAixsSetterHeight", r => machine.Settings["ZAixsSetterHeight"] = S(r, "value"));
+foreach (var name in new[] { "ToolDiameter", "AngleMacro", "MesureStyle", "WorkpieceCoordinate", "StandardToolLength", "ZAixsSetterHeight" })
+{
+    Get("Get" + name, r => machine.Settings[name]);
+    Get("Set" + name, r => machine.Settings[name] = S(r, "value"));
+}
 Get("GetCalibrationSpindleToolNumber", r => machine.SpindleTool);
 Get("GetToolLengthBySpindleOffset", r => machine.Tools[machine.SpindleTool - 1][0].ToString("0.000", CultureInfo.InvariantCulture));
 Get("GetIsHandleOn", r => machine.HandleMode);
