@@ -87,7 +87,7 @@ namespace PrideTro
             }
         }
 
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(EntryOutlined), string.Empty);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(EntryOutlined), string.Empty, BindingMode.TwoWay);
         public string Text
         {
             get => (string)GetValue(TextProperty);

@@ -277,6 +277,7 @@ namespace PrideTro
                 CanCall = false;
                 SelectedProgram = null;
                 SearchResult = searchResult;
+                IsSearching = false;
                 SearchNoResult = true;
             }
         }
@@ -329,6 +330,8 @@ namespace PrideTro
         }
         private async void CallExecute()
         {
+            // With no program chosen there is nothing to send.
+            if (SelectedProgram == null) return;
             // Disabled during the request so the same program is not sent twice; it is re-enabled
             // whatever the outcome.
             CanCall = false;

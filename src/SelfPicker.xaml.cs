@@ -334,9 +334,10 @@ public partial class SelfPicker
                 // characters.
                 if (i + 2 < foo.Length)
                 {
-                    // After removal, index i now holds the character that followed the removed
-                    // pair, and the loop moves past it.
+                    // After removal, index i holds the character that followed the removed pair,
+                    // so it is looked at again.
                     foo = foo.Remove(i, 3);
+                    i--;
                 }
 
             }

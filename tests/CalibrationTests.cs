@@ -9,7 +9,7 @@ namespace Tests;
 /// </summary>
 public class CalibrationTests
 {
-    private static Host.Phone Measure(int style, params (double X, double Y)[] points)
+    private static (Host.Phone, XYMeasureViewModel) Measure(int style, params (double X, double Y)[] points)
     {
         TestApp.Ask($"SetMesureStyle?value={style}");
         TestApp.Ask("SetToolDiameter?value=0");
@@ -20,31 +20,61 @@ public class CalibrationTests
 
         for (int i = 0; i < points.Length; i++)
         {
-            TestApp.Ask($"sim/move?axis=X&value={points[i].X}");
-            TestApp.Ask($"sim/move?axis=Y&value={points[i].Y}");
-            phone.Settle(1);
-            TestApp.Ask("sim/handle?on=true");
-            phone.Settle(0.8);
-            TestApp.Ask("sim/handle?on=false");
-            var point = i;
-            Assert.True(phone.WaitFor(() => viewModel.ProgressItems[point].Color == Colors.Green));
-            Assert.Equal(points[i].X, phone.Invoke(() => viewModel.ProgressItems[point].Values[0]));
+            Assert.Equal(points[i].X, TakePoint(phone, viewModel, i, points[i].X, points[i].Y));
         }
         Assert.True(phone.WaitFor(() => viewModel.IsMeasureFinished));
         phone.Execute("tap Calculate");
         Assert.True(phone.WaitFor(() => phone.Screen().Contains("[Yes]")));
         phone.Execute("tap Yes");
         Assert.True(phone.WaitFor(() => phone.Screen().Contains("Success")));
-        return phone;
+        return (phone, viewModel);
+    }
+
+    /// <summary>Moves the machine, presses the hand-wheel button and returns the point's X as taken.</summary>
+    private static double TakePoint(Host.Phone phone, XYMeasureViewModel viewModel, int point, double x, double y)
+    {
+        TestApp.Ask($"sim/move?axis=X&value={x}");
+        TestApp.Ask($"sim/move?axis=Y&value={y}");
+        phone.Settle(1);
+        TestApp.Ask("sim/handle?on=true");
+        phone.Settle(0.8);
+        TestApp.Ask("sim/handle?on=false");
+        Assert.True(phone.WaitFor(() => viewModel.ProgressItems[point].Color == Colors.Green));
+        return phone.Invoke(() => viewModel.ProgressItems[point].Values[0]);
     }
 
     [Fact]
     public void XCenterFromTwoPointsIsWrittenToTheWorkOffset()
     {
-        var phone = Measure(1, (10, 5), (30, 5));
+        var (phone, viewModel) = Measure(1, (10, 5), (30, 5));
         Assert.Contains("\"X\":\"20.000\",\"Y\":\"0.000\"", TestApp.Ask("GetCoordOffset?gn=1"));
         Assert.True(phone.WaitFor(() => phone.Screen().Contains("20.000")));
+        // The next measurement is taken against the offset just written.
+        Assert.Equal(10, TakePoint(phone, viewModel, 0, 30, 5));
         TestApp.Ask("SetToolDiameter?value=10");
+    }
+
+    [Fact]
+    public void AWorkCoordinateThatIsNotListedStillLetsPointsBeTaken()
+    {
+        TestApp.Ask("SetWorkpieceCoordinate?value=G54.1P49");
+        // The phone stand-in logs what would end the app on a phone: an exception on the UI thread.
+        var stderr = Console.Error;
+        var errors = new StringWriter();
+        Console.SetError(errors);
+        try
+        {
+            var phone = TestApp.Open("CalibrationPage", "[P2]");
+            var viewModel = phone.Invoke(() => (XYMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext);
+            Assert.True(phone.WaitFor(() => viewModel.CoordinatePositionSelectedIndex == -1));
+            Assert.Equal(10, TakePoint(phone, viewModel, 0, 10, 5));
+            Assert.DoesNotContain("[UI thread]", errors.ToString());
+        }
+        finally
+        {
+            Console.SetError(stderr);
+            TestApp.Ask("SetWorkpieceCoordinate?value=G54");
+        }
     }
 
     [Fact]

@@ -54,6 +54,15 @@ public class MonitorTests
         var phone = TestApp.Open("NcTimesView", "812:30:00");
         Assert.Contains(DateTime.Now.ToString("yyyy.M.d"), phone.Screen());
 
+        // Covered by another page and uncovered within a polling round: still one loop, a round a second.
+        int Rounds() => System.Text.Json.JsonDocument.Parse(TestApp.Ask("sim/requests?route=GetCurrentTime")).RootElement.GetProperty("Values").GetInt32();
+        phone.Invoke(() => phone.Shell.GoToAsync("ToolOffsetPage"));
+        phone.Invoke(() => phone.Shell.SendBackButtonPressed());
+        phone.Settle(1);
+        var rounds = Rounds();
+        phone.Settle(4);
+        Assert.InRange(Rounds() - rounds, 2, 5);
+
         phone.Execute("go //HomePage");
         phone.Settle(2.5);
         var before = TestApp.Ask("sim/requests?route=GetPowerOnMin");

@@ -40,6 +40,7 @@ public class QRCodeSearchTests
         Assert.Contains("No result", screen);
         Assert.DoesNotContain("O9001", screen);
         Assert.Contains("[Execute] (disabled)", screen);
+        Assert.False(phone.Invoke(() => ((PrideTro.SearchProgramQRCodeViewModel)phone.Shell.CurrentPage.BindingContext).IsSearching));
         phone.Execute("back");
 
         phone.Execute("tap MEM");

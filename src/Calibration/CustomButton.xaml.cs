@@ -54,7 +54,7 @@ namespace PrideTro.Calibration
         /// AxisValue. Writing into it changes the default for all of them.
         /// </summary>
         public static readonly BindableProperty AxisValueProperty =
-            BindableProperty.Create(nameof(AxisValue), typeof(double[]), typeof(CustomButton), new double[2], BindingMode.TwoWay);
+            BindableProperty.Create(nameof(AxisValue), typeof(double[]), typeof(CustomButton), new double[3], BindingMode.TwoWay);
 
         /// <summary>
         /// 出厂点位名称

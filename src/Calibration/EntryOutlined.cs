@@ -16,7 +16,7 @@ public partial class EntryOutlined : ContentView
         BindableProperty.Create(
             nameof(isMetric),
             typeof(bool),
-            typeof(AxisLabel),
+            typeof(EntryOutlined),
             true,
             BindingMode.OneWay);
     public bool isMetric
@@ -131,8 +131,8 @@ public partial class EntryOutlined : ContentView
     }
 
     /// <summary>
-    /// The default mode is one way. The inner entry binds Text two-way with this control as its
-    /// context, so typed text is written back here.
+    /// The default mode is two way, as an Entry's. The inner entry binds Text two-way with this
+    /// control as its context, so typed text is written back here and on to the page's source.
     /// </summary>
     public static readonly BindableProperty TextProperty =
         BindableProperty.Create(
@@ -140,7 +140,7 @@ public partial class EntryOutlined : ContentView
             typeof(string),
             typeof(EntryOutlined),
             string.Empty,
-            BindingMode.OneWay);
+            BindingMode.TwoWay);
 
     public string Text
     {

@@ -9,7 +9,7 @@ public partial class PickerIcon : ContentView
 {
     #region E V E N T S
 
-    public event System.ComponentModel.PropertyChangedEventHandler? PropertyChanged;
+    public new event System.ComponentModel.PropertyChangedEventHandler? PropertyChanged { add => base.PropertyChanged += value; remove => base.PropertyChanged -= value; }
     public event EventHandler<System.EventArgs>? Completed;
     public event EventHandler<System.EventArgs>? Focused;
     public event EventHandler<System.EventArgs>? Unfocused;

@@ -480,7 +480,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
             AxisNum = responseAxis.State == 0 ? responseAxis.Values : 3;
             this.MachineAxes = InitialList(AxisNum);
             this.WorkpieceAxes = InitialList(AxisNum);
-            this.WorkpieceAxes = CommonExtensions.DeepCloneViaJson<List<AxisLoc>>(this.WorkpieceAxes);
+            this.workpieceAxesTemp = CommonExtensions.DeepCloneViaJson<List<AxisLoc>>(this.WorkpieceAxes);
             this.CommonV500 = InitialList(1);
             IniFlag = false;
         }
@@ -526,9 +526,9 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
         if (responseWorkpieceCoordinate.State == 0)
         {
             // The reply must match one of the CoordinatePositionItems strings exactly. Otherwise
-            // IndexOf gives -1 and that index is used on the next line.
+            // IndexOf gives -1, the picker shows no selection and workCoordNo is null.
             this.CoordinatePositionSelectedIndex = CoordinatePositionItems.IndexOf(responseWorkpieceCoordinate.Values);
-            workCoordNo = this.CoordinatePositionItems[this.CoordinatePositionSelectedIndex].ToString();
+            workCoordNo = this.CoordinatePositionItems.ElementAtOrDefault(this.CoordinatePositionSelectedIndex);
             //更新WorkpieceAxes值
             var responseCoordOffset = await _webApi.GetCoordOffset(CoordinatePositionSelectedIndex + 1);
             if (responseCoordOffset.State == 0)
@@ -1045,11 +1045,11 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
                     UpdateCoordinateValue();
                 }
+                // The snapshot is taken after the read-back, so later points are taken against
+                // the offsets just written.
+                workpieceAxesTemp = CommonExtensions.DeepCloneViaJson<List<AxisLoc>>(this.WorkpieceAxes);  // 按YES後更新WorkpieceAxes暫存
             });
 
-            // These lines run straight after the write task starts, not after it ends. The
-            // snapshot is taken from WorkpieceAxes before the read-back updates it.
-            workpieceAxesTemp = CommonExtensions.DeepCloneViaJson<List<AxisLoc>>(this.WorkpieceAxes);  // 按YES後更新WorkpieceAxes暫存
             IsMeasureFinished = false;
             IniMeasureProgressPoint(ProgressItemsAmount);
         };

@@ -12,10 +12,7 @@ internal class MachineRegistrationLanguageModel : ILanguage
 
     public string MatchCodeScan { get; set; } = language.MatchCodeScan;
 
-    /// <summary>
-    /// This label takes the same resource as MatchCodeScan, so both show the same text.
-    /// </summary>
-    public string Authenticating { get; set; } = language.MatchCodeScan;
+    public string Authenticating { get; set; } = language.Authenticating;
 
     public string Success { get; set; } = language.Success;
 

@@ -134,10 +134,10 @@ namespace PrideTro.NcTimes
             Title = $"累積時間 - {machineIp}";
             //Get全部狀態回圈
             tokenSource = new CancellationTokenSource();
-            cancelToken = tokenSource.Token;
+            var token = cancelToken = tokenSource.Token;
             _ = Task.Run(async () =>
             {
-                while (!cancelToken.IsCancellationRequested)
+                while (!token.IsCancellationRequested)
                 {
                     //NC時間放前兩筆日期&時間
                     var getNcClockResult = await webApi.GetCurrentTime();

@@ -13,6 +13,17 @@ namespace PrideTro.Droid.Effects
         {
             if(!_attached)
             {
+                // Elements without a native Control take the long press on their Container.
+                if (Control != null)
+                {
+                    Control.LongClickable = true;
+                    Control.LongClick += Control_LongClick;
+                }
+                else
+                {
+                    Container.LongClickable = true;
+                    Container.LongClick += Control_LongClick;
+                }
                 _attached = true;
             }
         }
