@@ -15,8 +15,7 @@ public class CalibrationTests
         TestApp.Ask("SetToolDiameter?value=0");
         TestApp.Ask("SetCoordOffset?gn=1&offset=0,0,0,0,0");
         TestApp.Ask("SetCommonV500?no=500&value=0");
-        var phone = TestApp.Open("CalibrationPage", "[P2]");
-        var viewModel = phone.Invoke(() => (XYMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext);
+        var (phone, viewModel) = OpenXYMeasure();
 
         for (int i = 0; i < points.Length; i++)
         {
@@ -28,6 +27,12 @@ public class CalibrationTests
         phone.Execute("tap Yes");
         Assert.True(phone.WaitFor(() => phone.Screen().Contains("Success")));
         return (phone, viewModel);
+    }
+
+    private static (Host.Phone, XYMeasureViewModel) OpenXYMeasure()
+    {
+        var phone = TestApp.Open("CalibrationPage", "[P2]");
+        return (phone, phone.Invoke(() => (XYMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext));
     }
 
     /// <summary>Moves the machine, presses the hand-wheel button and returns the point's X as taken.</summary>
@@ -64,8 +69,7 @@ public class CalibrationTests
         Console.SetError(errors);
         try
         {
-            var phone = TestApp.Open("CalibrationPage", "[P2]");
-            var viewModel = phone.Invoke(() => (XYMeasureViewModel)((CalibrationViewModel)phone.Shell.CurrentPage.BindingContext).CurrentView.BindingContext);
+            var (phone, viewModel) = OpenXYMeasure();
             Assert.True(phone.WaitFor(() => viewModel.CoordinatePositionSelectedIndex == -1));
             Assert.Equal(10, TakePoint(phone, viewModel, 0, 10, 5));
             Assert.DoesNotContain("[UI thread]", errors.ToString());
