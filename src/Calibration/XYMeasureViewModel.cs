@@ -35,8 +35,8 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
     private CornerStyle selectedCornerMode;
     private MeasureStyle selectedMeasureMode;
     private double[,] measurePoints;
-    private CancellationTokenSource tokenSource1;
-    private CancellationTokenSource tokenSource2;
+    private CancellationTokenSource positionTokenSource;
+    private CancellationTokenSource handleTokenSource;
     private List<AxisLoc> axisLocs;
     private List<AxisLoc> workAxisLocs;
     private List<AxisLoc> workpieceAxesTemp;
@@ -53,7 +53,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
     private int cornerStyleSelectedIndex;
     private int coordinatePositionSelectedIndex;
     private int varNoSelectedIndex;
-    private string dToolDiameter;
+    private string toolDiameter;
     private int measurePointIndex;
     private int measurePointAmount;
     private bool cornerStyleVisibility;
@@ -130,8 +130,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
         var customEntry = obj.Sender as CustomEntry;
         _ = Task.Run(async () =>
         {
-            var b = double.TryParse(customEntry.Text, out var dText);
-            if (b && dText >= 0 && dText < 1000.0)
+            if (double.TryParse(customEntry.Text, out var dText) && dText >= 0 && dText < 1000.0)
             {
                 var responseSetDiameter = await _webApi.SetToolDiameter(customEntry.Text);
                 if (responseSetDiameter.State == 0)
@@ -163,9 +162,9 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
     public ICommand MeasureStyleOnPickerSelectedIndexChangedCommand => new Command<ElementEventObject>(MeasureStyleOnPickerSelectedIndexChangedExecute);
 
-    public ICommand PickerIconSelectedIndexChanged => new Command<ElementEventObject>(PickerIcontSelectedIndexChanged);
+    public ICommand PickerIconSelectedIndexChanged => new Command<ElementEventObject>(PickerIconSelectedIndexChangedExecute);
 
-    private void PickerIcontSelectedIndexChanged(ElementEventObject obj)
+    private void PickerIconSelectedIndexChangedExecute(ElementEventObject obj)
     {
         _ = Task.Run(async () =>
         {
@@ -179,11 +178,11 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
             }
             else if (picker.ClassId == "CoordinatePositionPickerIcon")
             {
-                await _webApi.SetWorkpieceCoordinate(CoordinatePositionItems[CoordinatePositionSelectedIndex].ToString());
-                workCoordNo = CoordinatePositionItems[CoordinatePositionSelectedIndex].ToString();
+                await _webApi.SetWorkpieceCoordinate(CoordinatePositionItems[CoordinatePositionSelectedIndex]);
+                workCoordNo = CoordinatePositionItems[CoordinatePositionSelectedIndex];
                 // Coordinate offsets are numbered from 1 in list order, so G54 is 1 and G54.1P1 is
                 // 7.
-                var response = await _webApi.GetCoordOffset((CoordinatePositionSelectedIndex + 1));
+                var response = await _webApi.GetCoordOffset(CoordinatePositionSelectedIndex + 1);
                 UpdateAxisLocation(response.Values, WorkpieceAxes);
                 Microsoft.Maui.Controls.Device.BeginInvokeOnMainThread(() =>
                 {
@@ -385,8 +384,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
     private List<AxisLoc> InitialList(int size)
     {
-        var models = Enumerable.Range(1, size).Select(i => new AxisLoc()).ToList();
-        return models;
+        return Enumerable.Range(1, size).Select(i => new AxisLoc()).ToList();
     }
 
     public double[,] MeasurePoints
@@ -459,22 +457,22 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
 
         //------------------------ CancellationTokenSource action, monitoring other background actions -----------------------
-        this.tokenSource1 = new CancellationTokenSource();
-        _ = Task.Factory.StartNew(() => GetMachinePosAndDetectMeasured2(this.tokenSource1),
-            this.tokenSource1.Token, TaskCreationOptions.None, TaskScheduler.Default);
-        this.tokenSource2 = new CancellationTokenSource();
-        _ = Task.Factory.StartNew(() => GetIsHandleOn2(this.tokenSource2),
-            this.tokenSource2.Token, TaskCreationOptions.None, TaskScheduler.Default);
+        this.positionTokenSource = new CancellationTokenSource();
+        _ = Task.Factory.StartNew(() => GetMachinePosAndDetectMeasured2(this.positionTokenSource),
+            this.positionTokenSource.Token, TaskCreationOptions.None, TaskScheduler.Default);
+        this.handleTokenSource = new CancellationTokenSource();
+        _ = Task.Factory.StartNew(() => GetIsHandleOn2(this.handleTokenSource),
+            this.handleTokenSource.Token, TaskCreationOptions.None, TaskScheduler.Default);
         #endregion
         #region ini setting
 
         if (IniFlag)
         {
             //get machine ini setting
-            var responseMachineCalCaluateUnit = await _webApi.GetNcCalibrationUnit();
+            var responseCalibrationUnit = await _webApi.GetNcCalibrationUnit();
             // A unit value of 0 means metric. Metric values are shown with 3 decimals and inch
             // values with 4.
-            IsMetric = responseMachineCalCaluateUnit.Values == 0 ? true : false;
+            IsMetric = responseCalibrationUnit.Values == 0;
             var responseAxis = await _webApi.AxisNum();
             // Falls back to 3 axes when the controller does not answer.
             AxisNum = responseAxis.State == 0 ? responseAxis.Values : 3;
@@ -548,8 +546,8 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
     /// </summary>
     public void Stop()
     {
-        this.tokenSource1?.Cancel(true);
-        this.tokenSource2?.Cancel(true);
+        this.positionTokenSource?.Cancel(true);
+        this.handleTokenSource?.Cancel(true);
     }
 
     private void GetMachinePosAndDetectMeasured(CancellationTokenSource cts)
@@ -789,7 +787,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
         foreach (var item in transformedItems)
         {
-            if (models.Count() > item.index)
+            if (models.Count > item.index)
             {
                 models[item.index].AxisName = item.value.Key;
                 models[item.index].AxisValue = item.value.Value;
@@ -1002,7 +1000,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
                 if (yesNoMessageBox.XAxisShow && yesNoMessageBox.YAxisShow && yesNoMessageBox.AngleShow)
                 {
-                    var parse = double.TryParse(ResultAngle, out var dAngle);
+                    double.TryParse(ResultAngle, out var dAngle);
                     var responseSetAngle = _webApi.SetCommonV500(VarNoSelectedIndex + 500, dAngle).Result;
                     var responseSetCoord = _webApi.SetCoordOffset(CoordinatePositionSelectedIndex + 1, offsetStringValue).Result;
                     if (responseSetAngle.State == 0 && responseSetCoord.State == 0)
@@ -1018,7 +1016,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
                 }
                 else if (yesNoMessageBox.XAxisShow == false && yesNoMessageBox.YAxisShow == false && yesNoMessageBox.AngleShow)
                 {
-                    var parse = double.TryParse(ResultAngle, out var dAngle);
+                    double.TryParse(ResultAngle, out var dAngle);
                     var responseSetAngle = _webApi.SetCommonV500(VarNoSelectedIndex + 500, dAngle).Result;
                     if (responseSetAngle.State == 0)
                     {
@@ -1136,7 +1134,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
     /// </summary>
     public XYMeasureViewModel()
     {
-        var machineModel =  (Application.Current as App).CurrentMachine;
+        var machineModel = (Application.Current as App).CurrentMachine;
         // Every request goes to the IP of the machine currently chosen in the app.
         _webApi.IP = machineModel.IP;
         IsMeasureFinished = false;
@@ -1223,7 +1221,7 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
             "G54.1P47",
             "G54.1P48",
         };
-        // The 32 entries match the range 500 to 531 checked in PickerIcontSelectedIndexChanged.
+        // The 32 entries match the range 500 to 531 checked in PickerIconSelectedIndexChangedExecute.
         this.AnglePositionItems = new ObservableCollection<string>()
         {
             "#500",
@@ -1451,12 +1449,12 @@ public class XYMeasureViewModel : PropertyChangeBase, IDataCatcher
 
     public string ToolDiameter
     {
-        get => this.dToolDiameter;
+        get => this.toolDiameter;
         set
         {
-            if (string.Equals(this.dToolDiameter, value, StringComparison.Ordinal))
+            if (string.Equals(this.toolDiameter, value, StringComparison.Ordinal))
                 return;
-            this.dToolDiameter = value;
+            this.toolDiameter = value;
             OnPropertyChanged();
         }
     }
