@@ -170,7 +170,7 @@ namespace PrideTro.Monitor
             // dropped, and surplus rows keep their old values.
             foreach (var valueWithIndex in values.Select((value, index) => new { value, index }))
             {
-                if (models.Count() > valueWithIndex.index)
+                if (models.Count > valueWithIndex.index)
                 {
                     models[valueWithIndex.index].AxisName = valueWithIndex.value.Key;
                     models[valueWithIndex.index].AxisValue = valueWithIndex.value.Value;
@@ -188,7 +188,7 @@ namespace PrideTro.Monitor
                 if (unitResult.State == 0)
                 {
                     // 0 means metric; any other value means not metric.
-                    IsMetric = unitResult.Values == 0 ? true : false;
+                    IsMetric = unitResult.Values == 0;
                 }
                 var axNumResult = await _webApi.AxisNum();
                 if (axNumResult.State == 0)

@@ -16,10 +16,10 @@ namespace PrideTro.Monitor;
 public class LoadViewModel : PropertyChangeBase, IDataCatcher
 {
     /// <summary>
-    /// Despite the name, true means the meter list is already built; while false, each pass
-    /// rebuilds it from the servo axes and the later passes only update the percentages.
+    /// True once the meter list is built; while false, each pass rebuilds it from the servo axes,
+    /// and once true the passes only update the percentages.
     /// </summary>
-    private bool isFirst; // 标记 ：是否是刚刚打开机床监测页
+    private bool isMeterListBuilt; // 标记 ：是否是刚刚打开机床监测页
     private CancellationTokenSource? cancellationTokenSource;
 
     private INcLinkerWebApi _webApi = NcLinkerWebApiFactory.CreateInstance();
@@ -91,59 +91,59 @@ public class LoadViewModel : PropertyChangeBase, IDataCatcher
             while (!cts.IsCancellationRequested)
             {
                 Console.WriteLine("Monitor:DoWork");
-                if (!isFirst)
+                if (!isMeterListBuilt)
                 {
                     //首次打开则向控制器发一次请求获取所有的负载
-                    ObservableCollection<AxisLoadModel> temp = [];
+                    ObservableCollection<AxisLoadModel> meters = [];
                     //获取主轴负载
-                    temp.Add(new AxisLoadModel
+                    meters.Add(new AxisLoadModel
                         { ItemName = language.SpindleLoad, Percentage = 0 });
-                    // The spindle value goes onto the current LoadMeters[0], not onto temp; temp's
-                    // own spindle entry stays at 0 until the next pass writes it.
-                    var result1 = _webApi.GetSpindleLoad().Result;
-                    if (result1.State == 0)
+                    // The spindle value goes onto the current LoadMeters[0], not onto meters;
+                    // meters' own spindle entry stays at 0 until the next pass writes it.
+                    var spindleLoad = _webApi.GetSpindleLoad().Result;
+                    if (spindleLoad.State == 0)
                     {
-                        LoadMeters[0].Percentage = result1.Values;
+                        LoadMeters[0].Percentage = spindleLoad.Values;
                     }
 
                     // A failed or throwing servo read leaves the flag false, so the next second
                     // retries the full rebuild.
                     try
                     {
-                        var result2 = _webApi.GetServoCurrent().Result;
-                        if (result2.State == 0)
+                        var servoCurrent = _webApi.GetServoCurrent().Result;
+                        if (servoCurrent.State == 0)
                         {
-                            var list = result2.Values.Select(value => new AxisLoadModel
+                            var list = servoCurrent.Values.Select(value => new AxisLoadModel
                                 { ItemName = value.Key, Percentage = value.Value })
                                 .ToList();
                             //只需要显示前5个轴
                             int showNumber;
                             // Caps the meters at five axes, e.g. 7 axes give 5 meters and 3 give
                             // 3; with the spindle that is at most 6 entries.
-                            if (list.Count() >= 5)
+                            if (list.Count >= 5)
                             {
                                 showNumber = 5;
                             }
                             else
                             {
-                                showNumber = list.Count();
+                                showNumber = list.Count;
                             }
 
                             list.Take(showNumber).ToList()
-                                .ForEach(item => temp.Add(item));
+                                .ForEach(item => meters.Add(item));
                             // Replacing the whole collection raises one change for the binding,
                             // unlike adding items one by one to a bound list.
-                            LoadMeters = temp;
-                            isFirst = true;
+                            LoadMeters = meters;
+                            isMeterListBuilt = true;
                         }
                         else
                         {
-                            isFirst = false;
+                            isMeterListBuilt = false;
                         }
                     }
                     catch
                     {
-                        isFirst = false;
+                        isMeterListBuilt = false;
                     }
                 }
 
@@ -154,16 +154,16 @@ public class LoadViewModel : PropertyChangeBase, IDataCatcher
                     {
                         // Unlike the first pass, a throw here is only logged and the loop goes on
                         // next second; the meter layout stays as it was.
-                        var temp = _webApi.GetSpindleLoad().Result;
-                        if (temp.State == 0)
+                        var spindleLoad = _webApi.GetSpindleLoad().Result;
+                        if (spindleLoad.State == 0)
                         {
-                            LoadMeters[0].Percentage = temp.Values;
+                            LoadMeters[0].Percentage = spindleLoad.Values;
                         }
 
-                        var result2 = _webApi.GetServoCurrent().Result;
-                        if (result2.State == 0)
+                        var servoCurrent = _webApi.GetServoCurrent().Result;
+                        if (servoCurrent.State == 0)
                         {
-                            var list = result2.Values.Select(value => new AxisLoadModel
+                            var list = servoCurrent.Values.Select(value => new AxisLoadModel
                                 { ItemName = value.Key, Percentage = value.Value })
                                 .ToList();
                             // Servo values are matched to meters by position, starting after the

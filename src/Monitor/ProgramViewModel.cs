@@ -120,7 +120,7 @@ internal class ProgramViewModel : ViewModelBase, IDataCatcher
     /// Each request blocks on .Result inside a pool thread; a request that throws ends the loop
     /// with no restart until Start is called again.
     /// </summary>
-    private void dododod(CancellationTokenSource cts)
+    private void GetData(CancellationTokenSource cts)
     {
         // Counts how many times a loop was started; nothing here reads it.
         count++;
@@ -128,27 +128,24 @@ internal class ProgramViewModel : ViewModelBase, IDataCatcher
         {
             while (!cts.IsCancellationRequested)
             {
-                var task1 = _webApi.GetCurrentMainPrgInfo();
-                var result1 = task1.Result;
-                if (result1.State == 0)
+                var mainProgram = _webApi.GetCurrentMainPrgInfo().Result;
+                if (mainProgram.State == 0)
                 {
-                    ONBPMain = result1.Values;
+                    ONBPMain = mainProgram.Values;
                 }
 
-                var task2 = _webApi.GetCurrentSubPrgInfo();
-                var result2 = task2.Result;
-                if (result2.State == 0)
+                var subProgram = _webApi.GetCurrentSubPrgInfo().Result;
+                if (subProgram.State == 0)
                 {
-                    ONBPSub = result2.Values;
+                    ONBPSub = subProgram.Values;
                 }
 
                 // Asks for 16 program lines; the second line returned is highlighted, taken as the
                 // one being run.
-                var task3 = _webApi.GetCurrentPrgBlock(16);
-                var result3 = task3.Result;
-                if (result3.State == 0)
+                var programBlock = _webApi.GetCurrentPrgBlock(16).Result;
+                if (programBlock.State == 0)
                 {
-                    var lst = result3.Values
+                    var lst = programBlock.Values
                         .Select(line => new NcCodeLineModel()
                         {
                             myText = line
@@ -165,19 +162,17 @@ internal class ProgramViewModel : ViewModelBase, IDataCatcher
                 }
 
 
-                var task4 = _webApi.GetCycleTime();
-                var result4 = task4.Result;
-                if (result4.State == 0)
+                var cycleTime = _webApi.GetCycleTime().Result;
+                if (cycleTime.State == 0)
                 {
-                    CYCTime = result4.Values;
+                    CYCTime = cycleTime.Values;
                 }
 
 
-                var task = _webApi.GetNCControlMode();
-                var result = task.Result;
-                if (result.State == 0)
+                var controlMode = _webApi.GetNCControlMode().Result;
+                if (controlMode.State == 0)
                 {
-                    string mode = result.Values;
+                    string mode = controlMode.Values;
                     // Both flags come from substrings of one mode string, so both can be true, or
                     // both false, at once.
                     SSS = mode.Contains("SSS");
@@ -201,7 +196,7 @@ internal class ProgramViewModel : ViewModelBase, IDataCatcher
         // 创建新Token
         cancellationTokenSource = new CancellationTokenSource();
 
-        dododod(cancellationTokenSource);
+        GetData(cancellationTokenSource);
     }
 
     public void Stop()
