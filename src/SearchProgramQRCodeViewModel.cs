@@ -288,7 +288,7 @@ namespace PrideTro
         /// </summary>
         private async void AppearingExecute()
         {
-            MachineModel machineModel = ((App)(Application.Current)).CurrentMachine;
+            MachineModel machineModel = ((App)Application.Current).CurrentMachine;
             _webApi.IP = machineModel.IP;
             Title = localization.language.TitleQRCodeSearch + " - " + machineModel.Name;
 
@@ -335,9 +335,9 @@ namespace PrideTro
             // Disabled during the request so the same program is not sent twice; it is re-enabled
             // whatever the outcome.
             CanCall = false;
-            var x = await _webApi.SelectProgram(SelectedProgram.filePath, SelectedProgram.fileName);
+            var response = await _webApi.SelectProgram(SelectedProgram.filePath, SelectedProgram.fileName);
             // A State of 0 is taken as success; any other value is a failure.
-            if (x.State == 0)
+            if (response.State == 0)
             {
                 ShowToast.ShowToastAction(DynamicToastTypes.Success, "Success");
             }

@@ -126,24 +126,24 @@ internal class CcdPageViewModel : ViewModelBase
 
 	}
 	async void UpExecute() {
-		var x = await _webApi.CameraMove(0, 1, "up");
+		await _webApi.CameraMove(0, 1, "up");
 	}
 
 	async void DownExecute() {
-		var x = await _webApi.CameraMove(0, 1, "down");
+		await _webApi.CameraMove(0, 1, "down");
 	}
 
 	async void LeftExecute() {
-		var x = await _webApi.CameraMove(0, 1, "left");
+		await _webApi.CameraMove(0, 1, "left");
 
 	}
 
 	async void RightExecute(ElementEventObject obj) {
-		var x = await _webApi.CameraMove(0, 1, "right");
+		await _webApi.CameraMove(0, 1, "right");
 	}
 
 	async void HomeExecute() {
-		var x = await _webApi.CameraMove(0, 1, "home");
+		await _webApi.CameraMove(0, 1, "home");
 	}
 
 	#endregion
