@@ -100,7 +100,7 @@ namespace PrideTro
                 }
             }
         }
-        public Command<MachineModel> OpenItemChangedCommand => new Command<MachineModel>(ChangeOpenPersonItem);
+        public Command<MachineModel> OpenItemChangedCommand => new Command<MachineModel>(ChangeOpenMachineItem);
         public Command<MachineModel> MachineSelectionChangedCommand => new Command<MachineModel>(MachineSelectionChanged);
         public Command AddMachineClicked => new Command(AddMachineClick);
         public Command MachineRegisterClickCommand => new(MachineRegisterClickExecute);
@@ -151,17 +151,17 @@ namespace PrideTro
         /// Keeps at most one item swiped open. The given item is opened and every other open item
         /// is closed. A null item is ignored.
         /// </summary>
-        void ChangeOpenPersonItem(MachineModel swipedPersonItem)
+        void ChangeOpenMachineItem(MachineModel swipedMachine)
         {
-            if (swipedPersonItem == null) return;
+            if (swipedMachine == null) return;
 
-            // assign swiped person item to true
-            swipedPersonItem.IsOpen = true;
+            // assign swiped machine item to true
+            swipedMachine.IsOpen = true;
 
             // assign all the other items to false
-            var otherPersons = Machines.Where(x => x != swipedPersonItem && x.IsOpen);
+            var otherMachines = Machines.Where(x => x != swipedMachine && x.IsOpen);
 
-            foreach (var item in otherPersons)
+            foreach (var item in otherMachines)
             {
                 item.IsOpen = false;
             }
