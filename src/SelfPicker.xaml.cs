@@ -325,25 +325,25 @@ public partial class SelfPicker
             return "";
         }
 
-        string foo = ShiftString;
-        for (int i = 0; i < foo.Length; i++)
+        string shift = ShiftString;
+        for (int i = 0; i < shift.Length; i++)
         {
-            if (foo[i] == ':')
+            if (shift[i] == ':')
             {
                 // Guards Remove(i, 3), which would throw if the colon sat within the last two
                 // characters.
-                if (i + 2 < foo.Length)
+                if (i + 2 < shift.Length)
                 {
                     // After removal, index i holds the character that followed the removed pair,
                     // so it is looked at again.
-                    foo = foo.Remove(i, 3);
+                    shift = shift.Remove(i, 3);
                     i--;
                 }
 
             }
         }
 
-        return foo;
+        return shift;
     }
 
     /// <summary>

@@ -170,10 +170,10 @@ namespace PrideTro.NcTimes
                         var itemTime = results[i - 2].Values;
                         // Values packs hours, minutes and seconds as one integer, e.g. 1234507 ->
                         // 123 h, 45 min, 07 s -> "123:45:07"; hours above 99 just use more digits.
-                        var hour = (itemTime / 10000);
+                        var hour = itemTime / 10000;
                         var min = (itemTime % 10000) / 100;
-                        var sedMin = (itemTime % 100);
-                        var hourMinsSec = $"{hour:d2}:{min:d2}:{sedMin:d2}";
+                        var sec = itemTime % 100;
+                        var hourMinsSec = $"{hour:d2}:{min:d2}:{sec:d2}";
                         TimeItems[i].Times = hourMinsSec;
                     }
 
