@@ -165,29 +165,29 @@ namespace PrideTro.Utilization
             _ = Task.Run(async () =>
             {
                 //取得班次數
-                var WebApiData = await webApi.GetShiftNumber();
+                var shiftNumber = await webApi.GetShiftNumber();
                 // Both requests run one after the other on a pool thread, so the list is filled
                 // off the UI thread.
-                var WebApiDataWorkSetting = await webApi.GetWorkSetting();
+                var workSetting = await webApi.GetWorkSetting();
                 //HttpState Enum：Success=0
-                if (WebApiData.State == 0 && WebApiDataWorkSetting.State == 0)
+                if (shiftNumber.State == 0 && workSetting.State == 0)
                 {
                     // Shifts is only rebuilt when at least one shift comes back, so a zero count
                     // or a failed call leaves the previous list in place.
-                    if (WebApiData.Values > 0)
+                    if (shiftNumber.Values > 0)
                     {
                         UtilizationSetting.Shifts.Clear();
-                        for (int i = 0; i < WebApiData.Values; i++)
+                        for (int i = 0; i < shiftNumber.Values; i++)
                         {
                             // Work-setting values are minutes from midnight: row i holds start and
                             // end of shift i, e.g. 480 and 1020 give "(08:00~17:00)". This assumes
-                            // the array has at least WebApiData.Values rows.
+                            // the array has at least shiftNumber.Values rows.
                             UtilizationSetting.Shifts.Add($"{language.Shift} {i + 1} " +
-                                $"({(WebApiDataWorkSetting.Values[i, 0] / 60).ToString("D2")}:{(WebApiDataWorkSetting.Values[i, 0] % 60).ToString("D2")}~" +
-                                $"{(WebApiDataWorkSetting.Values[i, 1] / 60).ToString("D2")}:{(WebApiDataWorkSetting.Values[i, 1] % 60).ToString("D2")})");
+                                $"({(workSetting.Values[i, 0] / 60).ToString("D2")}:{(workSetting.Values[i, 0] % 60).ToString("D2")}~" +
+                                $"{(workSetting.Values[i, 1] / 60).ToString("D2")}:{(workSetting.Values[i, 1] % 60).ToString("D2")})");
                         }
-                        //設定預設選項，如果只有選項被清空，UI不會更動，所以只有被清空時，才保持UI的選項。Local var要限制在0~WebApiData-1
-                        if (UtilizationSetting.SelectedIndex == -1 || UtilizationSetting.SelectedIndex > WebApiData.Values - 1)
+                        //設定預設選項，如果只有選項被清空，UI不會更動，所以只有被清空時，才保持UI的選項。Local var要限制在0~shiftNumber-1
+                        if (UtilizationSetting.SelectedIndex == -1 || UtilizationSetting.SelectedIndex > shiftNumber.Values - 1)
                         {
                             // The saved index is kept unless it is unset or past the new list end,
                             // e.g. index 3 with 2 shifts resets to 0.

@@ -152,22 +152,22 @@ namespace PrideTro.VirtualPanel.ViewModels
                     for(int i = 0; i < Lights.Count; i++)
                     {
                         LightStatus lightStatus = Lights[i];
-                        var result_light = _webApi.GetVirtualPanelStatus(lightStatus.Api).Result;
+                        var lightResult = _webApi.GetVirtualPanelStatus(lightStatus.Api).Result;
                         // A failed request leaves the previous IsOn value in place, so the light
                         // keeps its last known state instead of going off.
-                        if (result_light.State == Enums.NcLinkerWebApiResultStateType.Succeed)
+                        if (lightResult.State == Enums.NcLinkerWebApiResultStateType.Succeed)
                         {
-                            lightStatus.IsOn = result_light.Values;
+                            lightStatus.IsOn = lightResult.Values;
                         }
                     }
 
                     for (int i = 0; i < PLCs.Count; i++)
                     {
                         PLCStatus status = PLCs[i];
-                        var result_light = _webApi.GetVirtualPanelStatus(status.Api).Result;
-                        if (result_light.State == Enums.NcLinkerWebApiResultStateType.Succeed)
+                        var plcResult = _webApi.GetVirtualPanelStatus(status.Api).Result;
+                        if (plcResult.State == Enums.NcLinkerWebApiResultStateType.Succeed)
                         {
-                            status.IsOn = result_light.Values;
+                            status.IsOn = plcResult.Values;
                         }
                     }
 
