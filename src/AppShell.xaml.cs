@@ -10,7 +10,7 @@ public partial class AppShell
     {
         InitializeComponent();
         // With no machine registered the app opens on LoadingPage (the first item), else on Home.
-        if (App.Database.GetNotesAsync().Result.Count > 0)
+        if (App.Database.GetMachinesAsync().Result.Count > 0)
         {
             CurrentItem = Items[1];
         }

@@ -16,10 +16,10 @@ namespace PrideTro
             // the machine it sent becomes the selected one.
             MessagingCenter.Subscribe<MachineRegistrationViewModel, MachineModel>(this, "UpdateMachineList", (sender, model) =>
             {
-                Machines = new ObservableCollection<MachineModel>(App.Database.GetNotesAsync().Result);
+                Machines = new ObservableCollection<MachineModel>(App.Database.GetMachinesAsync().Result);
                 MachineSelectionChanged(model);
             });
-            Machines = new ObservableCollection<MachineModel>(App.Database.GetNotesAsync().Result);
+            Machines = new ObservableCollection<MachineModel>(App.Database.GetMachinesAsync().Result);
             Language = new AppShellLanguageModel();
         }
 
@@ -126,8 +126,8 @@ namespace PrideTro
         {
             // The list is reloaded from storage after the delete, so it shows what is actually
             // stored.
-            await App.Database.DeleteNoteAsync(model);
-            Machines = new ObservableCollection<MachineModel>(App.Database.GetNotesAsync().Result);
+            await App.Database.DeleteMachineAsync(model);
+            Machines = new ObservableCollection<MachineModel>(App.Database.GetMachinesAsync().Result);
         }
 
         async void MachineRegisterClickExecute()

@@ -19,7 +19,7 @@ public class RegistrationTests
         Register(phone, "Mill+1", TestApp.MatchCode);
 
         Assert.True(phone.WaitFor(() => phone.Shell.CurrentPage is HomePage && ((App)Application.Current).CurrentMachine != null));
-        var stored = Assert.Single(App.Database.GetNotesAsync().Result);
+        var stored = Assert.Single(App.Database.GetMachinesAsync().Result);
         Assert.Equal(("Mill+1", "127.0.0.1", "0:1A:2B:3C:4D:5E"), (stored.Name, stored.IP, stored.MacAddress));
         Assert.Contains("Home - Mill+1", phone.Screen());
     }
@@ -34,7 +34,7 @@ public class RegistrationTests
         Register(phone, "Mill1", code);
 
         Assert.True(phone.WaitFor(() => phone.Screen().Contains("Fail")));
-        Assert.Empty(App.Database.GetNotesAsync().Result);
+        Assert.Empty(App.Database.GetMachinesAsync().Result);
     }
 
     [Fact]
@@ -45,7 +45,7 @@ public class RegistrationTests
 
         Assert.True(phone.WaitFor(() => phone.Shell.CurrentPage is HomePage));
         Assert.True(App.TestMode);
-        Assert.Empty(App.Database.GetNotesAsync().Result);
+        Assert.Empty(App.Database.GetMachinesAsync().Result);
     }
 
     [Fact]

@@ -26,15 +26,15 @@ public class StartTests
     {
         TestApp.Start();
         var first = TestApp.Machine("Old name");
-        App.Database.SaveNoteAsync(first).Wait();
-        App.Database.SaveNoteAsync(new MachineModel { Name = "New name", IP = "127.0.0.2", MacAddress = first.MacAddress }).Wait();
-        App.Database.SaveNoteAsync(new MachineModel { Name = "Other", IP = "127.0.0.3", MacAddress = "1:2:3:4:5:6" }).Wait();
+        App.Database.SaveMachineAsync(first).Wait();
+        App.Database.SaveMachineAsync(new MachineModel { Name = "New name", IP = "127.0.0.2", MacAddress = first.MacAddress }).Wait();
+        App.Database.SaveMachineAsync(new MachineModel { Name = "Other", IP = "127.0.0.3", MacAddress = "1:2:3:4:5:6" }).Wait();
 
-        var stored = App.Database.GetNotesAsync().Result;
+        var stored = App.Database.GetMachinesAsync().Result;
         Assert.Equal(2, stored.Count);
         Assert.Equal("New name", stored.Single(m => m.MacAddress == first.MacAddress).Name);
 
-        App.Database.DeleteNoteAsync(first).Wait();
-        Assert.Equal(new[] { "Other" }, App.Database.GetNotesAsync().Result.Select(m => m.Name));
+        App.Database.DeleteMachineAsync(first).Wait();
+        Assert.Equal(new[] { "Other" }, App.Database.GetMachinesAsync().Result.Select(m => m.Name));
     }
 }

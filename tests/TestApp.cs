@@ -60,8 +60,8 @@ public static class TestApp
     {
         // The last test's pages stop polling, as when the operator leaves them.
         last?.Invoke(() => last.Shell.GoToAsync("//LoadingPage"));
-        foreach (var stored in App.Database.GetNotesAsync().Result) App.Database.DeleteNoteAsync(stored).Wait();
-        foreach (var machine in machines) App.Database.SaveNoteAsync(machine).Wait();
+        foreach (var stored in App.Database.GetMachinesAsync().Result) App.Database.DeleteMachineAsync(stored).Wait();
+        foreach (var machine in machines) App.Database.SaveMachineAsync(machine).Wait();
         App.TestMode = false;
         var phone = last = Phone.Start();
         if (machines.Length > 0) phone.Invoke(() => ((App)Application.Current).CurrentMachine = machines[0]);

@@ -16,13 +16,13 @@ namespace PrideTro.Data
             database.CreateTableAsync<MachineModel>().Wait();
         }
 
-        public Task<List<MachineModel>> GetNotesAsync() => database.Table<MachineModel>().ToListAsync();
+        public Task<List<MachineModel>> GetMachinesAsync() => database.Table<MachineModel>().ToListAsync();
 
         /// <summary>
         /// A machine with the same MAC address is replaced.
         /// </summary>
-        public Task<int> SaveNoteAsync(MachineModel machine) => database.InsertOrReplaceAsync(machine);
+        public Task<int> SaveMachineAsync(MachineModel machine) => database.InsertOrReplaceAsync(machine);
 
-        public Task<int> DeleteNoteAsync(MachineModel machine) => database.DeleteAsync(machine);
+        public Task<int> DeleteMachineAsync(MachineModel machine) => database.DeleteAsync(machine);
     }
 }

@@ -20,7 +20,7 @@ public partial class MachineRegistrationPage : ContentPage
     {
         // Home is the target only when the local note table holds at least one row; an empty table
         // sends the user back to the loading screen.
-        if (App.Database.GetNotesAsync().Result.Count > 0)
+        if (App.Database.GetMachinesAsync().Result.Count > 0)
             Shell.Current.GoToAsync("//HomePage");
         else
             Shell.Current.GoToAsync("//LoadingPage");

@@ -23,7 +23,7 @@ namespace PrideTro.LoadingPage.ViewModels
 
             // Blocks the UI thread on the database read, so the page cannot appear until the
             // machine list has loaded.
-            var machines = App.Database.GetNotesAsync().Result;
+            var machines = App.Database.GetMachinesAsync().Result;
             // Decided once at construction; adding a machine later does not update this flag.
             HasMachine = machines.Count > 0;
 
