@@ -117,10 +117,9 @@ internal class MachineRegistrationViewModel : ViewModelBase
         try
         {
             // Base64で文字列に変換
-            byte[] buff = null;
             // The code is sent without Base64 padding. For example, 14 characters plus "==" decode
             // to 10 bytes: 4 for the IPv4 address and 6 for the hardware address.
-            buff = System.Convert.FromBase64String(matchCode + "==");
+            byte[] buff = System.Convert.FromBase64String(matchCode + "==");
 
             // バイト型配列からTCP/IPの情報、MACアドレスを取得
             ip = $"{buff[0]}.{buff[1]}.{buff[2]}.{buff[3]}";
@@ -189,14 +188,14 @@ internal class MachineRegistrationViewModel : ViewModelBase
                     MacAddress = macAddress,
                 };
 
-                await App.Database.SaveNoteAsync(machine);
+                await App.Database.SaveMachineAsync(machine);
                 await Shell.Current.GoToAsync($"//HomePage");
                 // Waits after navigating so that the home page exists before the update message is
                 // sent.
                 await Task.Delay(1000);
 
                 // Listeners for "UpdateMachineList" receive the newly saved machine.
-                MessagingCenter.Send((MachineRegistrationViewModel)this, "UpdateMachineList", machine);
+                MessagingCenter.Send(this, "UpdateMachineList", machine);
 
                 IsChecked = false;
 
@@ -217,7 +216,7 @@ internal class MachineRegistrationViewModel : ViewModelBase
     {
         // データベースに保存されているマシンの台数が1台未満でページを戻るを選択すると
         // MachineListのItemSourceが空の状態でMachineListPageに遷移してしまいアプリの処理が止まるバグが存在する対策
-        if (App.Database.GetNotesAsync().Result.Count == 0)
+        if (App.Database.GetMachinesAsync().Result.Count == 0)
         {
             await Shell.Current.GoToAsync("//LoadingPage");
         }
