@@ -5,7 +5,7 @@ namespace PrideTro.Calibration
     /// </summary>
     public class AxisLabel : Label
     {
-        public static readonly BindableProperty isMetricProperty = BindableProperty.Create("IsMetric", typeof(bool), typeof(AxisLabel), true, BindingMode.OneWay, null, null, null, null, null);
+        public static readonly BindableProperty isMetricProperty = BindableProperty.Create("IsMetric", typeof(bool), typeof(AxisLabel), true, BindingMode.OneWay);
 
         public bool isMetric
         {

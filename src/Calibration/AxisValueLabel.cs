@@ -6,7 +6,7 @@ namespace PrideTro.Calibration
     public class AxisValueLabel : Label
     {
 
-        public static readonly BindableProperty isMetricProperty = BindableProperty.Create("IsMetric", typeof(bool), typeof(AxisValueLabel), true, BindingMode.OneWay, null, null, null, null, null);
+        public static readonly BindableProperty isMetricProperty = BindableProperty.Create("IsMetric", typeof(bool), typeof(AxisValueLabel), true, BindingMode.OneWay);
 
         public bool isMetric
         {

@@ -12,8 +12,7 @@ public partial class CoordinatePanel : ContentView
 {
     public static readonly BindableProperty AxesProperty = BindableProperty.Create(propertyName: "Axes",
         returnType: typeof(List<AxisLoc>), declaringType: typeof(CoordinatePanel),
-        defaultValue: null, defaultBindingMode: BindingMode.TwoWay, validateValue: null,
-        propertyChanged: null, propertyChanging: null, coerceValue: null, defaultValueCreator: null);
+        defaultValue: null, defaultBindingMode: BindingMode.TwoWay);
 
     /// <summary>
     /// Rows come from BindableLayout, and a List raises no change when items are added or removed,
@@ -40,8 +39,7 @@ public partial class CoordinatePanel : ContentView
 
     public static readonly BindableProperty TitleProperty = BindableProperty.Create(propertyName: "Title",
         returnType: typeof(string), declaringType: typeof(CoordinatePanel),
-        defaultValue: null, defaultBindingMode: BindingMode.TwoWay, validateValue: null,
-        propertyChanged: null, propertyChanging: null, coerceValue: null, defaultValueCreator: null);
+        defaultValue: null, defaultBindingMode: BindingMode.TwoWay);
 
     // Title is at top of panel
     public string Title
@@ -62,8 +60,7 @@ public partial class CoordinatePanel : ContentView
 
     public static readonly BindableProperty IsMetricProperty = BindableProperty.Create(propertyName: "IsMetric",
         returnType: typeof(bool), declaringType: typeof(CoordinatePanel),
-        defaultValue: null, defaultBindingMode: BindingMode.TwoWay, validateValue: null,
-        propertyChanged: null, propertyChanging: null, coerceValue: null, defaultValueCreator: null);
+        defaultValue: null, defaultBindingMode: BindingMode.TwoWay);
 
     /// <summary>
     /// A null default becomes false for bool, so panels start non-metric. Each AxisLabel reads this
@@ -86,8 +83,7 @@ public partial class CoordinatePanel : ContentView
 
     public static readonly BindableProperty AxisNumProperty = BindableProperty.Create(propertyName: "AxisNum",
         returnType: typeof(int), declaringType: typeof(CoordinatePanel),
-        defaultValue: null, defaultBindingMode: BindingMode.TwoWay, validateValue: null,
-        propertyChanged: null, propertyChanging: null, coerceValue: null, defaultValueCreator: null);
+        defaultValue: null, defaultBindingMode: BindingMode.TwoWay);
 
     /// <summary>
     /// Fed with Axes and each row item to every row's visibility converter.
