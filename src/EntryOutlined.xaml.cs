@@ -183,7 +183,7 @@ namespace PrideTro
         private double GetPlaceHolderDistance(Label control)
         {
             double newheight = 0;
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
                 newheight = 0;
             else
                 newheight = 5;

@@ -11,7 +11,7 @@ namespace PrideTro.Controls
            typeof(EffectLabel),
            -1.5,
            BindingMode.OneWay,
-           propertyChanged: OnPropertyChanged);
+           propertyChanged: OnPercentageChanged);
 
         public double Percentage
         {
@@ -26,7 +26,7 @@ namespace PrideTro.Controls
             }
         }
 
-        static void OnPropertyChanged(BindableObject view, object oldValue, object newValue)
+        static void OnPercentageChanged(BindableObject view, object oldValue, object newValue)
         {
             var label = (Label)view;
             var animate = new Animation(
